@@ -30,10 +30,6 @@ namespace BralaZo.IO.Export
             var templateFile = new FileInfo(templateFileName);
             var newFile = new FileInfo(fileName);
 
-            // EPPlus throws when a package is used before a license context is set, so this must
-            // come before the package is created.
-            ExcelPackage.LicenseContext = LicenseContext.NonCommercial;
-            
             using (ExcelPackage excelPackage = new ExcelPackage())
             {
                 // FileShare.ReadWrite lets the template be read even while another program has it

@@ -1,6 +1,6 @@
 /*
- * Maps a configured device type to a driver: NorsonicSerialPort gets SerialSoundLevelMeter, both
- * NorsonicTcp and RionNl18 get Nor150, and any other value throws.
+ * Maps a configured device type to a driver: Nor140 gets SerialSoundLevelMeter, both Nor145 and
+ * Nor150 get Nor150, and any other value throws.
  */
 using System;
 using BralaZo.Common.Settings;
@@ -13,9 +13,9 @@ namespace BralaZo.IO.SoundLevelMeter
         {
             return type switch
             {
-                MeasuringDevice.NorsonicSerialPort => new SerialSoundLevelMeter(),
-                MeasuringDevice.NorsonicTcp => new Nor150(),
-                MeasuringDevice.RionNl18 => new Nor150(),
+                MeasuringDevice.Nor140 => new SerialSoundLevelMeter(),
+                MeasuringDevice.Nor145 => new Nor150(),
+                MeasuringDevice.Nor150 => new Nor150(),
                 _ => throw new ArgumentOutOfRangeException(nameof(type), type, null)
             };
         }

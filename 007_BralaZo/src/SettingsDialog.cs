@@ -300,7 +300,7 @@ namespace BralaZo
             foreach (DeviceDependantPanel panel in tableConnection.Controls.OfType<DeviceDependantPanel>())
             {
                 // A panel with a null device list is always hidden. Example: for
-                // MeasuringDevice.Network, the address and port panels show. The serial-port and
+                // MeasuringDevice.Nor150, the address and port panels show. The serial-port and
                 // baud-rate panels list only the enum's default value, so they show only for that
                 // device.
                 panel.Visible = panel.DevicesThisIsDisplayedFor != null && panel.DevicesThisIsDisplayedFor.Contains(Settings.Connection.MeasuringDevice);
@@ -664,7 +664,7 @@ namespace BralaZo
             panelIpAddress.AutoSize = true;
             panelIpAddress.Controls.Add(txtAddress);
             panelIpAddress.Controls.Add(lblAddress);
-            panelIpAddress.DevicesThisIsDisplayedFor = new MeasuringDevice[] { MeasuringDevice.Remote, MeasuringDevice.Network };
+            panelIpAddress.DevicesThisIsDisplayedFor = new MeasuringDevice[] { MeasuringDevice.Nor145, MeasuringDevice.Nor150 };
             panelIpAddress.Location = new System.Drawing.Point(3, 102);
             panelIpAddress.Name = "panelIpAddress";
             panelIpAddress.Size = new System.Drawing.Size(220, 26);
@@ -722,7 +722,7 @@ namespace BralaZo
             panelPort.AutoSize = true;
             panelPort.Controls.Add(txtPort);
             panelPort.Controls.Add(lblPort);
-            panelPort.DevicesThisIsDisplayedFor = new MeasuringDevice[] { MeasuringDevice.Remote, MeasuringDevice.Network };
+            panelPort.DevicesThisIsDisplayedFor = new MeasuringDevice[] { MeasuringDevice.Nor145, MeasuringDevice.Nor150 };
             panelPort.Location = new System.Drawing.Point(3, 134);
             panelPort.Name = "panelPort";
             panelPort.Size = new System.Drawing.Size(220, 26);

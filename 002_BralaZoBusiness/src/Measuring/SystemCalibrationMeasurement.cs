@@ -69,7 +69,7 @@ namespace BralaZo.Business.Measuring
 							// calculate faked value
 							var r = new Random();
 							var correction = r.Next(-50, 50) / 10.0;
-							deviation = deviation?.Value + correction;
+							deviation = deviation + correction;
 						}
 #endif
 

@@ -1,5 +1,6 @@
 /*
- * Six members with default numbering, so FrequencyCalibration is 0 and Level is 5.
+ * Six values with default numbering, so FrequencyCalibration is 0 and Level is 5; the second
+ * names are the ones some callers use.
  */
 namespace BralaZo.Business.Measuring
 {
@@ -9,10 +10,14 @@ namespace BralaZo.Business.Measuring
     public enum ValueType
     {
         FrequencyCalibration,
+        Calibration = FrequencyCalibration,
         Deviation,
+        Linearity = Deviation,
         Distortion,
         Attenutator,
+        Attenuator = Attenutator,
         Passed,
-        Level
+        Level,
+        LinearityValue = Level
     }
 }

@@ -10,7 +10,10 @@ namespace BralaZo.Common.Data;
 public enum TableType
 {
     Correction,
-    HearingLevel
+    CorrectionTable = Correction,
+    HearingLevel,
+    HearingLevelTable = HearingLevel,
+    UserDefinedHearingLevel = HearingLevel
 }
 
 public static class TableTypeExtensions

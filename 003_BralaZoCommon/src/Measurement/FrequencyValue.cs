@@ -54,8 +54,12 @@ public class FrequencyValue
 public enum SoundPressureLevelStatus
 {
     Valid,
+    OK = Valid,
+    Ok = Valid,
     Overload,
-    NoData
+    NoData,
+    Error = NoData,
+    Invalid = NoData
 }
 
 public static class SoundPressureLevelStatusExtensions

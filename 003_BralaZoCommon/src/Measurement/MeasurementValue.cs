@@ -15,12 +15,22 @@ namespace BralaZo.Common.Measurement;
 public enum MeasurementValue
 {
     SoundPressureLevel,
+    SoundLevelCalculated = SoundPressureLevel,
     Deviation,
+    SoundPressureLevelDeviation = Deviation,
+    SoundLevelMeasured = Deviation,
     Distortion,
     ActualFrequency,
+    MeasuredFrequency = ActualFrequency,
     LatestValue,
+    Maximum = LatestValue,
+    MeasurementTime = LatestValue,
     Average,
-    AverageCount
+    MovingAverage = Average,
+    FrequencyMeasured = Average,
+    AverageCount,
+    Measurements = AverageCount,
+    DeviceID = AverageCount
 }
 
 public static class MeasurementValueExtensions
@@ -112,17 +122,34 @@ public static class MeasurementValueExtensions
 public enum MeasurementInfo
 {
     Filter,
+    WeightingFilter = Filter,
     HearingLevel,
+    AttenuatorSetting = HearingLevel,
+    AttenuatorSingleFrequency = HearingLevel,
+    HearingLevelValue = HearingLevel,
     Correction,
+    CorrectionTable = Correction,
+    HearingLevelTableValue = Correction,
     MicrophoneCorrection,
+    MicrophoneCorrectionTable = MicrophoneCorrection,
+    MicrophoneCorrectionValue = MicrophoneCorrection,
     TargetLevel,
     Frequency,
+    TargetFrequency = Frequency,
     Spectrum,
+    ReferenceFrequencies = Spectrum,
+    FrequenciesToFill = Spectrum,
     CalculateDistortion,
+    HasDistortionMeasurement = CalculateDistortion,
+    SupportsDistortion = CalculateDistortion,
     CalculateActualFrequency,
+    HasFrequencyMeasurement = CalculateActualFrequency,
     Sensitvity,
+    Sensitivity = Sensitvity,
     TimeConstant,
-    SpeechDuration
+    SpeechDuration,
+    Duration = SpeechDuration,
+    SecondsToFetch = SpeechDuration
 }
 
 public static class MeasurementInfoExtensions

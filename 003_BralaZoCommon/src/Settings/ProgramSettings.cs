@@ -1,5 +1,5 @@
 /*
- * Time constant and filter choices, with localized filter names.
+ * Time constant and filter choices; the second name of a filter is the one the meter drivers use.
  */
 using System;
 
@@ -14,23 +14,11 @@ public enum TimeConstant
 public enum Filter
 {
     Lin,
+    Z = Lin,
+    Linear = Lin,
     C,
-    Third
-}
-
-public static class FilterExtensions
-{
-    /// <summary>
-    /// Values outside the enum throw ArgumentOutOfRangeException instead of yielding a name.
-    /// </summary>
-    public static string GetName(this Filter filter)
-    {
-        return filter switch
-        {
-            Filter.Lin => Language.Language.SettingsLinear,
-            Filter.C => Language.Language.SettingsAWeight,
-            Filter.Third => Language.Language.SettingsCWeight,
-            _ => throw new ArgumentOutOfRangeException(nameof(filter), filter, null)
-        };
-    }
+    Third,
+    F = Third,
+    Off,
+    No = Off
 }
