@@ -257,7 +257,9 @@ namespace BralaZo.IO.SoundLevelMeter
 
         private void ClearInput()
         {
-            _port.ReadExisting();
+            // DiscardInBuffer rather than ReadExisting: under Mono, ReadExisting with nothing
+            // waiting blocks for the whole read timeout and then throws.
+            _port.DiscardInBuffer();
         }
 
         public void Dispose()

@@ -76,11 +76,11 @@ namespace BralaZo.Common.Settings
             switch (type)
             {
                 case MeasuringDevice.Nor140:
-                    return new Frequency(20000);
+                    return new Frequency(20000.0);
                 case MeasuringDevice.Nor145:
-                    return new Frequency(20000);
+                    return new Frequency(20000.0);
                 case MeasuringDevice.Nor150:
-                    return new Frequency(20000);
+                    return new Frequency(20000.0);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(type), type, null);
             }

@@ -21,11 +21,14 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace BralaZo.Stubs.MeterStandIn;
 
 public sealed class SerialMeter
 {
+    private static readonly Regex Query = new Regex(@"^(TS|BS|UO)(\d{1,4}(?:,\d{1,4})*)$");
+
     private readonly Tone _tone;
     private bool _cWeighted;
     private DateTime? _runningSince;
@@ -58,10 +61,8 @@ public sealed class SerialMeter
 
     private string[] Answer(string command)
     {
-        var name = command.Length >= 2 ? command.Substring(0, 2) : command;
-        var numbers = command.Substring(name.Length).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
-                             .Select(n => int.TryParse(n, out var value) ? value : -1).ToArray();
-        switch (name)
+        var none = new string[0];
+        switch (command)
         {
             case "SO":
                 return new[] { "3,5,7" };
@@ -69,29 +70,38 @@ public sealed class SerialMeter
                 return new[] { "@@@@" };
             case "MS":
                 return new[] { _runningSince.HasValue ? "R" : "@" };
+            case "UG":
+                return new[] { Stored().ToString() };
             case "ST":
                 _runningSince = DateTime.Now;
-                return new string[0];
+                return none;
             case "SP":
                 _stored = Stored();
                 _runningSince = null;
-                return new string[0];
-            case "SN":
+                return none;
+            case "SN0":
+            case "SN1":
                 _cWeighted = command == "SN0";
-                return new string[0];
+                return none;
+        }
+
+        var match = Query.Match(command);
+        if (!match.Success)
+            return none;
+        var numbers = match.Groups[2].Value.Split(',').Select(int.Parse).ToArray();
+        switch (match.Groups[1].Value)
+        {
             case "TS" when numbers.Length == 1:
                 return new[] { Tone.Reading(numbers[0] == 45 ? _tone.BroadbandLevel(_cWeighted) : _tone.BandLevel(numbers[0])) };
             case "BS" when numbers.Length == 2:
-                return Enumerable.Range(numbers[0], Math.Max(0, numbers[1])).Select(c => Tone.Reading(_tone.BandLevel(c))).ToArray();
-            case "UG":
-                return new[] { Stored().ToString() };
+                return Enumerable.Range(numbers[0], numbers[1]).Select(c => Tone.Reading(_tone.BandLevel(c))).ToArray();
             case "UO" when numbers.Length == 3:
                 var stored = Stored();
-                return Enumerable.Range(numbers[1], Math.Max(0, numbers[2]))
-                                 .Select(i => i >= 0 && i < stored ? Tone.Reading(_tone.BroadbandLevel(_cWeighted)) : "-")
+                return Enumerable.Range(numbers[1], numbers[2])
+                                 .Select(i => i < stored ? Tone.Reading(_tone.BroadbandLevel(_cWeighted)) : "-")
                                  .ToArray();
             default:
-                return new string[0];
+                return none;
         }
     }
 
