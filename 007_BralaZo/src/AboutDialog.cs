@@ -84,6 +84,7 @@ namespace BralaZo
             this.txtVendor.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.txtVendor.Size = new System.Drawing.Size(360, 110);
             this.txtVendor.TabIndex = 3;
+            this.txtVendor.TabStop = false;
             // 
             // btnOk
             // 
