@@ -56,10 +56,10 @@ namespace BralaZo.Tests
         {
             using (var form = FormDriver.Start(out _))
             {
-                form.Get<TextBox>("txtCustomer").Text = "ACME";
+                form.Get<TextBox>("txtCustomer").Text = "Customer";
 
                 Assert.Equal(new[] { "Unsaved Changes" }, MessageBoxes.Answer(DialogResult.Cancel, () => form.Handle("btnNew_Click")));
-                Assert.Equal("ACME", form.Controller().CurrentSetup.Info.Customer);
+                Assert.Equal("Customer", form.Controller().CurrentSetup.Info.Customer);
 
                 Assert.Equal(new[] { "Unsaved Changes" }, MessageBoxes.Answer(DialogResult.No, () => form.Handle("btnNew_Click")));
                 Assert.Equal("", form.Controller().CurrentSetup.Info.Customer);
@@ -99,10 +99,10 @@ namespace BralaZo.Tests
             using (var form = FormDriver.Start(out var folder))
             {
                 var file = Path.Combine(folder, "Audiometer 7.nam");
-                form.Get<TextBox>("txtCustomer").Text = "ACME";
+                form.Get<TextBox>("txtCustomer").Text = "Customer";
 
                 form.Call("SaveMeasurementAs", file);
-                Assert.Contains("\"Customer\": \"ACME\"", File.ReadAllText(file));
+                Assert.Contains("\"Customer\": \"Customer\"", File.ReadAllText(file));
                 Assert.Equal("BralaZo - Audiometer 7", form.Text);
 
                 form.Get<TextBox>("txtNotes").Text = "second visit";
@@ -119,7 +119,7 @@ namespace BralaZo.Tests
             using (var form = FormDriver.Start(out var folder))
             {
                 var controller = form.Controller();
-                form.Get<TextBox>("txtCustomer").Text = "ACME";
+                form.Get<TextBox>("txtCustomer").Text = "Customer";
                 controller.CurrentSetup.Frequencies[0].Calibration = 126.5;
                 var settingsTemplate = Environment.ExpandEnvironmentVariables(controller.Settings.Paths.TemplateDirectory + "\\" + controller.CurrentSetup.TemplateFileName);
                 var chosenTemplate = Path.Combine(folder, "Chosen.xltx");
@@ -132,22 +132,20 @@ namespace BralaZo.Tests
                 var report = Path.Combine(folder, "Report.xlsx");
                 var customReport = Path.Combine(folder, "Custom.xlsx");
 
-                // ExportData then hands the report to the shell, which fails under Mono 6.8 (see
-                // ViewManualOpensTheManual); that error box is answered here.
-                MessageBoxes.Answer(DialogResult.OK, () =>
+                Assert.Empty(MessageBoxes.Answer(DialogResult.OK, () =>
                 {
                     form.Call("ExportToExcel", report, settingsTemplate);
                     form.Call("ExportToExcel", customReport, chosenTemplate);
-                });
+                }));
 
                 using (var package = new ExcelPackage(new FileInfo(report)))
                 {
-                    Assert.Equal("ACME", package.Workbook.Names["Client"].Value);
+                    Assert.Equal("Customer", package.Workbook.Names["Client"].Value);
                     Assert.Equal(126.5, package.Workbook.Worksheets["FrequencyData"].Cells[4, 3].Value);
                 }
                 using (var package = new ExcelPackage(new FileInfo(customReport)))
                 {
-                    Assert.Equal("ACME", package.Workbook.Worksheets["Mine"].Cells["C5"].Value);
+                    Assert.Equal("Customer", package.Workbook.Worksheets["Mine"].Cells["C5"].Value);
                 }
             }
         }
@@ -228,7 +226,7 @@ namespace BralaZo.Tests
             }
         }
 
-        [Fact(Skip = "Mono 6.8 throws Win32Exception \"Access denied\" from Process.Start(document) instead of handing it to xdg-open")]
+        [Fact]
         public void ViewManualOpensTheManual()
         {
             using (var form = FormDriver.Start(out var folder))

@@ -877,8 +877,13 @@ namespace BralaZo
         {
             try
             {
-                System.Diagnostics.Process.Start(Environment.ExpandEnvironmentVariables(
-                    @"%localappdata%\Valdevel\BralaZo\BralaZo_Manual.pdf"));
+                var manual = Environment.ExpandEnvironmentVariables(@"%localappdata%\Valdevel\BralaZo\BralaZo_Manual.pdf");
+                // Mono opens no document through the shell, so on Unix the manual goes to the
+                // desktop's opener, xdg-open, which needs forward slashes.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    System.Diagnostics.Process.Start("xdg-open", "\"" + manual.Replace('\\', '/') + "\"");
+                else
+                    System.Diagnostics.Process.Start(manual);
             }
             catch (Exception e)
             {
