@@ -155,9 +155,9 @@ namespace BralaZo.Business
                 }
                 else
                 {
-                    // Keeps only important actions, which drops every pending fetch cycle and
-                    // ordinary command.
-                    var toKeep = _queue.Where(a => a.IsImportant).Reverse().ToList();
+                    // Keeps only important actions, in their order, which drops every pending
+                    // fetch cycle and ordinary command.
+                    var toKeep = _queue.Where(a => a.IsImportant).ToList();
                     _queue.Clear();
                     toKeep.ForEach(_queue.Enqueue);
                     // A fetch cycle that is already running sees this flag and does not enqueue

@@ -128,12 +128,13 @@ namespace BralaZo.Business.Measuring
         }
 
         /// <summary>
-        /// The meter must stop unless the next check is also a recording check whose filter, time
-        /// constant and sensitivity match, and none of whose commands would actually be sent.
+        /// The meter must stop unless the next check is another recording check whose filter, time
+        /// constant and sensitivity match, and none of whose commands would actually be sent. This
+        /// check set up again (when the meter connects) restarts it, as disconnecting stopped it.
         /// </summary>
         private bool NeedsToBeStopped(Measurement otherMeasurement)
         {
-            return !(otherMeasurement is AdditionalRecordMeasurement) ||
+            return !(otherMeasurement is AdditionalRecordMeasurement) || otherMeasurement == this ||
                    HasOtherSettings(otherMeasurement, MeasurementInfo.Filter, MeasurementInfo.TimeConstant, MeasurementInfo.Sensitivity) ||
                    otherMeasurement.Commands.Any(c => Controller.MeasurementController.CommunicationController.WillCommandBeSent(c));
         }

@@ -11,7 +11,8 @@ public static class TcpClientExtensions
 {
     public static TcpState GetState(this TcpClient tcpClient)
     {
-        // No match gives Unknown; several matches make SingleOrDefault throw.
-        return IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections().SingleOrDefault(x => x.LocalEndPoint.Equals(tcpClient.Client.LocalEndPoint))?.State ?? TcpState.Unknown;
+        // Matched by both endpoints, as a closed connection from the same local port to another
+        // remote one can still be listed; no match gives Unknown.
+        return IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpConnections().SingleOrDefault(x => x.LocalEndPoint.Equals(tcpClient.Client.LocalEndPoint) && x.RemoteEndPoint.Equals(tcpClient.Client.RemoteEndPoint))?.State ?? TcpState.Unknown;
     }
 }
