@@ -104,12 +104,8 @@ namespace BralaZo.IO.Export
             }
 
             // Opens the saved file in the program associated with its extension. This runs after
-            // the package is disposed, so the file has already been written. Mono opens no document
-            // through the shell, so on Unix it goes to the desktop's opener, xdg-open.
-            if (Environment.OSVersion.Platform == PlatformID.Unix)
-                System.Diagnostics.Process.Start("xdg-open", "\"" + fileName + "\"");
-            else
-                System.Diagnostics.Process.Start(fileName);
+            // the package is disposed, so the file has already been written.
+            fileName.OpenDocument();
         }
 
         /// <summary>

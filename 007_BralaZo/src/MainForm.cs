@@ -869,21 +869,16 @@ namespace BralaZo
         }
 
         /// <summary>
-        /// Process.Start with a document path passes it to the shell, which opens the manual in the
-        /// program registered for PDF files. The path lies below the user's local application data
-        /// folder.
+        /// OpenDocument passes the path to the shell (xdg-open on Unix), which opens the manual in
+        /// the program registered for PDF files. The path lies below the user's local application
+        /// data folder.
         /// </summary>
         private void btnViewManual_Click(object sender, EventArgs args)
         {
             try
             {
-                var manual = Environment.ExpandEnvironmentVariables(@"%localappdata%\Valdevel\BralaZo\BralaZo_Manual.pdf");
-                // Mono opens no document through the shell, so on Unix the manual goes to the
-                // desktop's opener, xdg-open, which needs forward slashes.
-                if (Environment.OSVersion.Platform == PlatformID.Unix)
-                    System.Diagnostics.Process.Start("xdg-open", "\"" + manual.Replace('\\', '/') + "\"");
-                else
-                    System.Diagnostics.Process.Start(manual);
+                Environment.ExpandEnvironmentVariables(
+                    @"%localappdata%\Valdevel\BralaZo\BralaZo_Manual.pdf").OpenDocument();
             }
             catch (Exception e)
             {
