@@ -4,7 +4,6 @@
  * (settings, about, table name, folder picker) that a handler opens.
  */
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -58,24 +57,7 @@ namespace BralaZo.Tests
         /// Runs the action and hands every window titled caption that it shows to answer, which
         /// must close it. Returns how many were shown.
         /// </summary>
-        public static int AnswerDialog(string caption, Action<Form> answer, Action action)
-        {
-            var answered = new HashSet<Form>();
-            using (var timer = new Timer { Interval = 20 })
-            {
-                timer.Tick += (sender, args) =>
-                {
-                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => f.Text == caption && f.Visible && !answered.Contains(f)).ToList())
-                    {
-                        answered.Add(form);
-                        answer(form);
-                    }
-                };
-                timer.Start();
-                action();
-            }
-
-            return answered.Count;
-        }
+        public static int AnswerDialog(string caption, Action<Form> answer, Action action) =>
+            MessageBoxes.Answer(f => f.Text == caption && f.Visible, answer, action);
     }
 }

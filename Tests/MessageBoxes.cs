@@ -1,7 +1,7 @@
 /*
- * Answers the message boxes that code under test shows. Under Mono a message box is a form in
- * Application.OpenForms; a WinForms timer ticks inside its modal loop and closes it with the
- * chosen answer.
+ * Answers the message boxes and other modal windows that code under test shows. Under Mono a
+ * message box is a form in Application.OpenForms; a WinForms timer ticks inside its modal loop and
+ * closes it with the chosen answer.
  */
 using System;
 using System.Collections.Generic;
@@ -19,21 +19,36 @@ namespace BralaZo.Tests
         public static List<string> Answer(DialogResult answer, Action action)
         {
             var captions = new List<string>();
+            Answer(form => form.GetType().FullName.Contains("MessageBox"), box =>
+            {
+                captions.Add(box.Text);
+                box.DialogResult = answer;
+            }, action);
+            return captions;
+        }
+
+        /// <summary>
+        /// Runs the action and hands each open window that matches, once, to answer, which must
+        /// close it. Returns how many were answered.
+        /// </summary>
+        public static int Answer(Func<Form, bool> which, Action<Form> answer, Action action)
+        {
+            var answered = new HashSet<Form>();
             using (var timer = new Timer { Interval = 20 })
             {
                 timer.Tick += (sender, args) =>
                 {
-                    foreach (var box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().FullName.Contains("MessageBox")).ToList())
+                    foreach (var form in Application.OpenForms.Cast<Form>().Where(f => which(f) && !answered.Contains(f)).ToList())
                     {
-                        captions.Add(box.Text);
-                        box.DialogResult = answer;
+                        answered.Add(form);
+                        answer(form);
                     }
                 };
                 timer.Start();
                 action();
             }
 
-            return captions;
+            return answered.Count;
         }
     }
 }
