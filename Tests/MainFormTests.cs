@@ -23,7 +23,7 @@ namespace BralaZo.Tests
         /// <summary>
         /// Writes the shipped default setup, changed by edit, under a new name.
         /// </summary>
-        private static string WriteSetup(string folder, string name, Action<AudiometerCalibration> edit)
+        internal static string WriteSetup(string folder, string name, Action<AudiometerCalibration> edit)
         {
             var file = new JsonFile(typeof(AudiometerCalibration));
             file.Load(Path.Combine(folder, "Default.nas"));
@@ -98,7 +98,7 @@ namespace BralaZo.Tests
         {
             using (var form = FormDriver.Start(out var folder))
             {
-                var file = Path.Combine(folder, "Audiometer 7.nam");
+                var file = Path.Combine(Directory.CreateDirectory(Path.Combine(folder, "Visit")).FullName, "Audiometer 7.nam");
                 form.Get<TextBox>("txtCustomer").Text = "Customer";
 
                 form.Call("SaveMeasurementAs", file);
@@ -110,6 +110,12 @@ namespace BralaZo.Tests
                 form.Handle("btnSave_Click");
                 Assert.Contains("\"Notes\": \"second visit\"", File.ReadAllText(file));
                 Assert.Equal("BralaZo - Audiometer 7", form.Text);
+
+                // A failed save keeps the changes marked as unsaved.
+                Directory.Delete(Path.GetDirectoryName(file), true);
+                form.Get<TextBox>("txtNotes").Text = "third visit";
+                Assert.Equal(new[] { "Error" }, MessageBoxes.Answer(DialogResult.OK, () => form.Handle("btnSave_Click")));
+                Assert.Equal("BralaZo - Audiometer 7*", form.Text);
             }
         }
 
@@ -158,6 +164,7 @@ namespace BralaZo.Tests
                 var setup = form.Controller().CurrentSetup;
                 setup.Frequencies[0].Calibration = 126.5;
                 setup.Devices[0].SystemCalibration = 94;
+                setup.Linearity.ChannelMeasurements[0].IsOk = true;
 
                 Assert.Equal(new[] { "Clear values" }, MessageBoxes.Answer(DialogResult.No, () => form.Handle("btnClearValues_Click")));
                 Assert.Equal(126.5, setup.Frequencies[0].Calibration);
@@ -165,6 +172,7 @@ namespace BralaZo.Tests
                 MessageBoxes.Answer(DialogResult.Yes, () => form.Handle("btnClearValues_Click"));
                 Assert.Null(setup.Frequencies[0].Calibration);
                 Assert.Null(setup.Devices[0].SystemCalibration);
+                Assert.False(setup.Linearity.ChannelMeasurements[0].IsOk);
                 Assert.Equal("BralaZo - New*", form.Text);
             }
         }

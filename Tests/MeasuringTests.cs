@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using BralaZo.Business;
 using BralaZo.Business.Measuring;
@@ -254,6 +255,10 @@ namespace BralaZo.Tests
                 Assert.Empty(tone.ChannelMeasurement.FrequencyData);
                 Assert.Equal(126.0, tone.Frequency.Calibration);
                 Assert.True(Field<bool>(window, "_isSavingNeeded"));
+
+                // Deleting the now empty cell changes nothing and keeps the earlier change.
+                MessageBoxes.Answer(DialogResult.Yes, () => Call(window, "MeasurementControlOnDeleteClick", null, null));
+                Assert.True(Field<bool>(window, "_isSavingNeeded"));
             }
             finally
             {
@@ -264,7 +269,7 @@ namespace BralaZo.Tests
         [Fact] // job 21, TCP meter
         public void KeysConnectMoveChangeTheHearingLevelAcceptAndDisconnect()
         {
-            using (new Meter(MeasuringDevice.Nor150))
+            using (var meter = new Meter(MeasuringDevice.Nor150))
             {
                 var window = OpenWindow();
                 try
@@ -293,6 +298,31 @@ namespace BralaZo.Tests
 
                     Press(window, Keys.Control | Keys.Shift | Keys.T);
                     Assert.False(communication.IsCommunicationActive);
+
+                    // With one channel column and one system calibrated device, N and B stay in it.
+                    window.LoadMeasurementOrSetup(MainFormTests.WriteSetup(meter.Folder, "One column.nas", s =>
+                    {
+                        s.Devices.RemoveAt(1);
+                        s.Devices[0].ToneMeasurements.RemoveAt(1);
+                        s.Devices[0].ToneMeasurements[0].ChannelMeasurements.RemoveAt(1);
+                        s.AdditionalMeasurements.RemoveAt(1);
+                    }));
+                    // A walk that never ends is pressed on another thread, so the test fails instead.
+                    void PressInTime(Keys key)
+                    {
+                        var press = Task.Run(() => Press(window, key));
+                        Assert.True(Wait.Until(() => press.IsCompleted, 5000), key + " in " + Selected());
+                    }
+                    foreach (var grid in new[] { "_gridFrequency", "_gridAdditional", "_gridSystemCalibration" })
+                    {
+                        var gridView = Field<ExtendedDataGridView>(window, grid);
+                        var cell = Cells(gridView).OfType<ExtendedDataGridView.DeviationCell>().First();
+                        gridView.SelectedCell = cell;
+                        PressInTime(Keys.N);
+                        Assert.Same(cell, Field<Cell>(window, "_selectedMeasurementCell"));
+                        PressInTime(Keys.B);
+                        Assert.Same(cell.NextCell, Field<Cell>(window, "_selectedMeasurementCell"));
+                    }
                 }
                 finally
                 {

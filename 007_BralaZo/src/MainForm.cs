@@ -466,6 +466,7 @@ namespace BralaZo
             foreach (var lm in _controller.CurrentSetup.Linearity.ChannelMeasurements)
             {
                 lm.Data.Clear();
+                lm.IsOk = false;
             }
 
             // Only the grids that exist are repainted, so they show the emptied values.
@@ -503,7 +504,7 @@ namespace BralaZo
                     break;
             }
 
-            IsSavingNeeded = changed;
+            IsSavingNeeded |= changed;
             // Only the grid that owns the selected measurement is repainted.
             GetCurrentDataGridView()?.Invalidate();
         }
@@ -556,11 +557,8 @@ namespace BralaZo
                 HandleException(ex);
                 return false;
             }
-            finally
-            {
-                IsSetup = false;
-                IsSavingNeeded = false;
-            }
+            IsSetup = false;
+            IsSavingNeeded = false;
             return true;
         }
 

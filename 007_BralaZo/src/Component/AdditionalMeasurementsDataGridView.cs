@@ -242,7 +242,8 @@ namespace BralaZo.Component
         /// <summary>
         /// Follows NextCell until the channel measurement changes and selects that cell, the first
         /// linked cell of the next channel column; from the last column the ring wraps to the
-        /// first. SelectedCell must be a linked cell, since its Measurement is cast to
+        /// first; with a single column the walk ends back at SelectedCell, which stays selected.
+        /// SelectedCell must be a linked cell, since its Measurement is cast to
         /// AdditionalMeasurementBase.
         /// </summary>
         public void SelectNextChannelMeasurement()
@@ -255,7 +256,7 @@ namespace BralaZo.Component
                 currentValue = (AdditionalMeasurementBase)currentMeasurement.Measurement;
                 currentMeasurement = currentMeasurement.NextCell;
                 nextValue = (AdditionalMeasurementBase)currentMeasurement.Measurement;
-            } while (currentValue.ChannelMeasurement == nextValue.ChannelMeasurement);
+            } while (currentValue.ChannelMeasurement == nextValue.ChannelMeasurement && currentMeasurement != SelectedCell);
 
             //select value cell by default
             SelectedCell = currentMeasurement;
@@ -265,7 +266,8 @@ namespace BralaZo.Component
         /// Walks PreviousCell and counts channel changes, stopping at the second change on the last
         /// cell of the column two back; that cell's NextCell is selected. Example: with columns A,
         /// B, C and a cell of C selected, the walk passes B, stops on A's last cell and selects B's
-        /// first cell.
+        /// first cell. With a single column the walk ends back at SelectedCell and selects its
+        /// NextCell.
         /// </summary>
         public void SelectPreviousChannelMeasurement()
         {
@@ -283,7 +285,7 @@ namespace BralaZo.Component
                 if (currentValue.ChannelMeasurement != nextValue.ChannelMeasurement)
                     i++;
 
-            } while (currentValue.ChannelMeasurement == nextValue.ChannelMeasurement || i < 2);
+            } while ((currentValue.ChannelMeasurement == nextValue.ChannelMeasurement || i < 2) && currentMeasurement != SelectedCell);
 
             //select value cell by default
             SelectedCell = currentMeasurement.NextCell;

@@ -317,7 +317,8 @@ namespace BralaZo.Component
         /// <summary>
         /// Follows NextCell until the channel measurement changes and selects the first linked cell
         /// of the next channel column, wrapping at the end of the ring. Distortion cells are not in
-        /// the ring, so they are never selected here.
+        /// the ring, so they are never selected here. With a single column the walk ends back at
+        /// the selected cell, which stays selected.
         /// </summary>
         public void SelectNextChannelMeasurement()
         {
@@ -330,7 +331,7 @@ namespace BralaZo.Component
                 currentValue = (FrequencyMeasurement)currentMeasurement.Measurement;
                 currentMeasurement = currentMeasurement.NextCell;
                 nextValue = (FrequencyMeasurement)currentMeasurement.Measurement;
-            } while (currentValue.ChannelMeasurement == nextValue.ChannelMeasurement);
+            } while (currentValue.ChannelMeasurement == nextValue.ChannelMeasurement && currentMeasurement != SelectedCell);
 
             //select value cell by default
             SelectedCell = currentMeasurement;
@@ -339,7 +340,8 @@ namespace BralaZo.Component
         /// <summary>
         /// Walks back and stops at the second channel change, then selects that cell's NextCell,
         /// the first linked cell of the previous channel column. Example: from any cell of column C
-        /// in A, B, C, the walk stops on A's last cell and selects B's first cell.
+        /// in A, B, C, the walk stops on A's last cell and selects B's first cell. With a single
+        /// column the walk ends back at the selected cell and selects its NextCell.
         /// </summary>
         public void SelectPreviousMeasurement()
         {
@@ -357,7 +359,7 @@ namespace BralaZo.Component
                 if (currentValue.ChannelMeasurement != nextValue.ChannelMeasurement)
                     i++;
 
-            } while (currentValue.ChannelMeasurement == nextValue.ChannelMeasurement || i < 2);
+            } while ((currentValue.ChannelMeasurement == nextValue.ChannelMeasurement || i < 2) && currentMeasurement != SelectedCell);
 
             //select value cell by default
             SelectedCell = currentMeasurement.NextCell;

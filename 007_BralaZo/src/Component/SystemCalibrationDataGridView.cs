@@ -83,20 +83,20 @@ namespace BralaZo.Component
         /// <summary>
         /// Each device owns exactly one cell, so the selected cell's NextCell belongs to the next
         /// device in the ring. That cell is selected, and after the last device the ring wraps to
-        /// the first.
+        /// the first. With a single device the ring is that one cell, which stays selected.
         /// </summary>
         public void SelectNextDevice()
         {
             SystemCalibrationMeasurement currentValue;
             SystemCalibrationMeasurement nextValue;
-            MeasurementCell currentMeasurement;
+            MeasurementCell currentMeasurement = SelectedCell;
 
             do
             {
-                currentValue = (SystemCalibrationMeasurement)SelectedCell.Measurement;
-                currentMeasurement = SelectedCell.NextCell;
+                currentValue = (SystemCalibrationMeasurement)currentMeasurement.Measurement;
+                currentMeasurement = currentMeasurement.NextCell;
                 nextValue = (SystemCalibrationMeasurement)currentMeasurement.Measurement;
-            } while (currentValue.Device == nextValue.Device);
+            } while (currentValue.Device == nextValue.Device && currentMeasurement != SelectedCell);
 
             //select value cell by default
             SelectedCell = currentMeasurement;
@@ -110,14 +110,14 @@ namespace BralaZo.Component
         {
             SystemCalibrationMeasurement currentValue;
             SystemCalibrationMeasurement nextValue;
-            MeasurementCell currentMeasurement;
+            MeasurementCell currentMeasurement = SelectedCell;
 
             do
             {
-                currentValue = (SystemCalibrationMeasurement)SelectedCell.Measurement;
-                currentMeasurement = SelectedCell.PreviousCell;
+                currentValue = (SystemCalibrationMeasurement)currentMeasurement.Measurement;
+                currentMeasurement = currentMeasurement.PreviousCell;
                 nextValue = (SystemCalibrationMeasurement)currentMeasurement.Measurement;
-            } while (currentValue.Device == nextValue.Device);
+            } while (currentValue.Device == nextValue.Device && currentMeasurement != SelectedCell);
 
             //select value cell by default
             SelectedCell = currentMeasurement;
