@@ -22,6 +22,15 @@ namespace BralaZo.Tests
         public static MainForm Start(out string folder)
         {
             folder = DataFolder.Create();
+            return Open();
+        }
+
+        /// <summary>
+        /// Starts the main window on the data folder %localappdata% points at now, such as a meter
+        /// stand-in's.
+        /// </summary>
+        public static MainForm Open()
+        {
             MainForm form = null;
             MessageBoxes.Answer(DialogResult.OK, () => form = new MainForm());
             return form;

@@ -6,7 +6,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using BralaZo.Business;
@@ -45,30 +44,12 @@ namespace BralaZo.Tests
                 controller.CurrentSetup.AdditionalMeasurements.First(a => a.Type == ExtraMeasurementType.Record));
         }
 
-        private static MainForm OpenWindow()
-        {
-            MainForm window = null;
-            MessageBoxes.Answer(DialogResult.OK, () => window = new MainForm());
-            window.Show();
-            return window;
-        }
-
-        private static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-        }
-
-        private static object Call(object owner, string name, params object[] arguments)
-        {
-            return owner.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, arguments);
-        }
-
         /// <summary>
         /// Presses keys as the window passes them on: first to the control's ProcessCmdKey.
         /// </summary>
         private static bool Press(System.Windows.Forms.Control control, Keys keys)
         {
-            return (bool)Call(control, "ProcessCmdKey", new Message(), keys);
+            return (bool)control.Call("ProcessCmdKey", new Message(), keys);
         }
 
         /// <summary>
@@ -89,7 +70,7 @@ namespace BralaZo.Tests
         /// </summary>
         private static Cell Select(MainForm window, string grid, System.Func<Measurement, bool> which)
         {
-            var gridView = Field<ExtendedDataGridView>(window, grid);
+            var gridView = window.Get<ExtendedDataGridView>(grid);
             var cell = Cells(gridView).First(c => which(c.Measurement));
             gridView.SelectedCell = cell;
             Assert.True(Wait.Until(() => cell.Measurement.MeasurementValuesToDisplay.All(v => cell.Measurement[v] != null)));
@@ -163,23 +144,19 @@ namespace BralaZo.Tests
         {
             using (var meter = new Meter(MeasuringDevice.Nor150))
             {
-                var window = OpenWindow();
-                try
+                using (var window = FormDriver.Open())
                 {
-                    var panel = Field<MeasurementControl>(window, "measurementControl");
-                    MessageBoxes.Answer(DialogResult.OK, () => Call(window, "MeasurementControlOnStartMeasurementClick", null, null));
+                    window.Show();
+                    var panel = window.Get<MeasurementControl>("measurementControl");
+                    MessageBoxes.Answer(DialogResult.OK, () => window.Handle("MeasurementControlOnStartMeasurementClick"));
                     Assert.True(Wait.Until(() => Shown(panel, MeasurementValue.SoundPressureLevel) == "70.0 dB"));
 
                     var cell = Select(window, "_gridFrequency", m => m is FrequencyMeasurement f && f.Device.IsBoneConductor && f.Frequency.Value == 1000);
 
-                    Assert.Equal(cell.Measurement.Name, Field<Label>(panel, "lblSelectedCell").Text);
+                    Assert.Equal(cell.Measurement.Name, panel.Get<Label>("lblSelectedCell").Text);
                     Assert.Equal("40.0 dB", Shown(panel, MeasurementInfo.HearingLevel));
                     Assert.True(Wait.Until(() => meter.Commands.Any(c => c.StartsWith("setsensitivity=93.979"))));
                     Assert.True(Wait.Until(() => Shown(panel, MeasurementValue.Deviation) == "30.0 dB"));
-                }
-                finally
-                {
-                    window.Dispose();
                 }
             }
         }
@@ -191,18 +168,18 @@ namespace BralaZo.Tests
             {
                 var file = Path.Combine(meter.Folder, "Booth.nam");
                 File.Copy(Path.Combine(meter.Folder, "Default.nas"), file);
-                var window = OpenWindow();
-                try
+                using (var window = FormDriver.Open())
                 {
+                    window.Show();
                     window.LoadMeasurementOrSetup(file);
-                    MessageBoxes.Answer(DialogResult.OK, () => Call(window, "MeasurementControlOnStartMeasurementClick", null, null));
+                    MessageBoxes.Answer(DialogResult.OK, () => window.Handle("MeasurementControlOnStartMeasurementClick"));
                     Assert.True(Wait.Until(() => meter.Commands.Contains("TS45")));
 
                     void Accept(string grid, System.Func<Measurement, bool> which, string next)
                     {
                         Select(window, grid, which);
-                        MessageBoxes.Answer(DialogResult.OK, () => Call(window, "MeasurementControlOnAcceptClick", null, null));
-                        Assert.Equal(next, Field<Cell>(window, "_selectedMeasurementCell").Measurement.Name);
+                        MessageBoxes.Answer(DialogResult.OK, () => window.Handle("MeasurementControlOnAcceptClick"));
+                        Assert.Equal(next, window.Get<Cell>("_selectedMeasurementCell").Measurement.Name);
                     }
 
                     Accept("_gridFrequency", m => m is FrequencyMeasurement f && f.ChannelMeasurement.Name == "Left" && f.Frequency.Value == 1000,
@@ -213,10 +190,6 @@ namespace BralaZo.Tests
                         "System calibration report: Bone conductor");
                     Accept("_gridLinearity", m => m is LinearityMeasurement l && l.ChannelMeasurement.Name == "Left" && l.Level == 80,
                         "Linearity report: Left - 90.0 dB");
-                }
-                finally
-                {
-                    window.Dispose();
                 }
 
                 var saved = new JsonFile(typeof(AudiometerCalibration));
@@ -240,29 +213,24 @@ namespace BralaZo.Tests
         [Fact] // job 20
         public void DeleteRemovesTheCellsDeviationAndDistortion()
         {
-            DataFolder.Create();
-            var window = OpenWindow();
-            try
+            using (var window = FormDriver.Start(out _))
             {
-                var cell = Field<Cell>(window, "_selectedMeasurementCell");
+                window.Show();
+                var cell = window.Get<Cell>("_selectedMeasurementCell");
                 var tone = (FrequencyMeasurement)cell.Measurement;
                 MessageBoxes.Answer(DialogResult.OK, () => tone.SetValue(ValueType.Deviation, 1.5));
                 tone.SetValue(ValueType.Distortion, 0.5);
                 tone.SetValue(ValueType.FrequencyCalibration, 126.0);
 
-                Assert.Equal(new[] { "Delete" }, MessageBoxes.Answer(DialogResult.Yes, () => Call(window, "MeasurementControlOnDeleteClick", null, null)));
+                Assert.Equal(new[] { "Delete" }, MessageBoxes.Answer(DialogResult.Yes, () => window.Handle("MeasurementControlOnDeleteClick")));
 
                 Assert.Empty(tone.ChannelMeasurement.FrequencyData);
                 Assert.Equal(126.0, tone.Frequency.Calibration);
-                Assert.True(Field<bool>(window, "_isSavingNeeded"));
+                Assert.True(window.Get<bool>("_isSavingNeeded"));
 
                 // Deleting the now empty cell changes nothing and keeps the earlier change.
-                MessageBoxes.Answer(DialogResult.Yes, () => Call(window, "MeasurementControlOnDeleteClick", null, null));
-                Assert.True(Field<bool>(window, "_isSavingNeeded"));
-            }
-            finally
-            {
-                window.Dispose();
+                MessageBoxes.Answer(DialogResult.Yes, () => window.Handle("MeasurementControlOnDeleteClick"));
+                Assert.True(window.Get<bool>("_isSavingNeeded"));
             }
         }
 
@@ -271,12 +239,12 @@ namespace BralaZo.Tests
         {
             using (var meter = new Meter(MeasuringDevice.Nor150))
             {
-                var window = OpenWindow();
-                try
+                using (var window = FormDriver.Open())
                 {
-                    var panel = Field<MeasurementControl>(window, "measurementControl");
-                    string Selected() => Field<Cell>(window, "_selectedMeasurementCell").Measurement.Name;
-                    var communication = Field<BralaZoController>(window, "_controller").MeasurementController.CommunicationController;
+                    window.Show();
+                    var panel = window.Get<MeasurementControl>("measurementControl");
+                    string Selected() => window.Get<Cell>("_selectedMeasurementCell").Measurement.Name;
+                    var communication = window.Controller().MeasurementController.CommunicationController;
 
                     MessageBoxes.Answer(DialogResult.OK, () => Assert.True(Press(window, Keys.Control | Keys.Shift | Keys.I)));
                     Assert.True(Wait.Until(() => Shown(panel, MeasurementValue.SoundPressureLevel) == "70.0 dB"));
@@ -290,7 +258,7 @@ namespace BralaZo.Tests
                     Assert.Equal("74.0 dB", Shown(panel, MeasurementInfo.HearingLevel));
                     Assert.True(Wait.Until(() => Shown(panel, MeasurementValue.Deviation) == "-4.0 dB"));
 
-                    var accepted = (FrequencyMeasurement)Field<Cell>(window, "_selectedMeasurementCell").Measurement;
+                    var accepted = (FrequencyMeasurement)window.Get<Cell>("_selectedMeasurementCell").Measurement;
                     MessageBoxes.Answer(DialogResult.OK, () => Assert.True(Press(panel, Keys.A)));
                     Assert.Equal(74.0, accepted.GetValue(ValueType.Attenuator));
                     Assert.NotNull(accepted.GetValue(ValueType.Deviation));
@@ -315,18 +283,14 @@ namespace BralaZo.Tests
                     }
                     foreach (var grid in new[] { "_gridFrequency", "_gridAdditional", "_gridSystemCalibration" })
                     {
-                        var gridView = Field<ExtendedDataGridView>(window, grid);
+                        var gridView = window.Get<ExtendedDataGridView>(grid);
                         var cell = Cells(gridView).OfType<ExtendedDataGridView.DeviationCell>().First();
                         gridView.SelectedCell = cell;
                         PressInTime(Keys.N);
-                        Assert.Same(cell, Field<Cell>(window, "_selectedMeasurementCell"));
+                        Assert.Same(cell, window.Get<Cell>("_selectedMeasurementCell"));
                         PressInTime(Keys.B);
-                        Assert.Same(cell.NextCell, Field<Cell>(window, "_selectedMeasurementCell"));
+                        Assert.Same(cell.NextCell, window.Get<Cell>("_selectedMeasurementCell"));
                     }
-                }
-                finally
-                {
-                    window.Dispose();
                 }
             }
         }
