@@ -44,6 +44,9 @@ namespace BralaZo.Tests
             var overloadedNeighbour = Spectrum((29, 60), (30, 90), (31, 60));
             overloadedNeighbour[2] = new FrequencyValue(new SoundPressureLevel(60, SoundPressureLevelStatus.Overload), new Frequency(31));
             Assert.False(Calculations.CalculateActualFrequency(overloadedNeighbour).IsValid);
+
+            // The top band (20 kHz) leaning upwards, beyond the bands the tables cover.
+            Assert.False(Calculations.CalculateActualFrequency(Spectrum((42, -1), (43, 50))).IsValid);
         }
 
         [Fact]

@@ -276,6 +276,15 @@ namespace BralaZo.Tests
                 Assert.Equal(new[] { "Unsaved Changes" }, MessageBoxes.Answer(DialogResult.Cancel, () => form.Handle("btnExit_Click")));
                 Assert.False(form.IsDisposed);
 
+                // Yes, and the Save As of the new setup fails: the window stays.
+                var boxes = MessageBoxes.Answer(DialogResult.Yes, () => FormDriver.AnswerDialog("Save As", dialog =>
+                {
+                    dialog.Controls.OfType<ComboBox>().Single(c => c.Text == "").Text = "/proc/Audiometer 7.nam";
+                    dialog.Controls.OfType<Button>().Single(b => b.Text == "Save").PerformClick();
+                }, () => form.Handle("btnExit_Click")));
+                Assert.Equal(new[] { "Unsaved Changes", "Error" }, boxes);
+                Assert.False(form.IsDisposed);
+
                 // A meter that answered the connection handshake (the Nor150 driver's state after
                 // Connect).
                 var listener = new TcpListener(IPAddress.Loopback, 0);

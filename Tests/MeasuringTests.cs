@@ -129,6 +129,8 @@ namespace BralaZo.Tests
                 Assert.True(Wait.Until(() => (int)speech[MeasurementValue.AverageCount] == 1));
                 communication.ReadPeriod();
                 Assert.True(Wait.Until(() => (int)speech[MeasurementValue.AverageCount] == 2));
+                // Only the values stored so far (one a second) are asked for, not the 5 s period.
+                Assert.All(meter.Commands.Where(c => c.StartsWith("UO")), c => Assert.Matches("^UO20,0,[23]$", c));
                 Assert.Equal(70.0, speech[MeasurementValue.LatestValue]);
                 Assert.Equal(0.0, (double)speech[MeasurementValue.Average], 6);
 
@@ -150,8 +152,14 @@ namespace BralaZo.Tests
                     var panel = window.Get<MeasurementControl>("measurementControl");
                     MessageBoxes.Answer(DialogResult.OK, () => window.Handle("MeasurementControlOnStartMeasurementClick"));
                     Assert.True(Wait.Until(() => Shown(panel, MeasurementValue.SoundPressureLevel) == "70.0 dB"));
+                    var values = panel.Get<TableLayoutPanel>("tableValues");
+                    var shownBefore = values.Controls.OfType<Label>().ToList();
 
                     var cell = Select(window, "_gridFrequency", m => m is FrequencyMeasurement f && f.Device.IsBoneConductor && f.Frequency.Value == 1000);
+
+                    // The previous cell's rows are released, not only removed.
+                    Assert.All(shownBefore, l => Assert.True(l.IsDisposed));
+                    Assert.Equal(values.RowCount, values.RowStyles.Count);
 
                     Assert.Equal(cell.Measurement.Name, panel.Get<Label>("lblSelectedCell").Text);
                     Assert.Equal("40.0 dB", Shown(panel, MeasurementInfo.HearingLevel));
@@ -267,19 +275,22 @@ namespace BralaZo.Tests
                     Press(window, Keys.Control | Keys.Shift | Keys.T);
                     Assert.False(communication.IsCommunicationActive);
 
-                    // With one channel column and one system calibrated device, N and B stay in it.
+                    // With one channel column and one system calibrated device, N and B stay in it;
+                    // the last frequency has a distortion cell.
                     window.LoadMeasurementOrSetup(MainFormTests.WriteSetup(meter.Folder, "One column.nas", s =>
                     {
                         s.Devices.RemoveAt(1);
                         s.Devices[0].ToneMeasurements.RemoveAt(1);
                         s.Devices[0].ToneMeasurements[0].ChannelMeasurements.RemoveAt(1);
                         s.AdditionalMeasurements.RemoveAt(1);
+                        s.Frequencies.RemoveAll(f => f.Value > 4000);
                     }));
                     // A walk that never ends is pressed on another thread, so the test fails instead.
                     void PressInTime(Keys key)
                     {
                         var press = Task.Run(() => Press(window, key));
                         Assert.True(Wait.Until(() => press.IsCompleted, 5000), key + " in " + Selected());
+                        Assert.True(press.Result);
                     }
                     foreach (var grid in new[] { "_gridFrequency", "_gridAdditional", "_gridSystemCalibration" })
                     {
@@ -291,6 +302,25 @@ namespace BralaZo.Tests
                         PressInTime(Keys.B);
                         Assert.Same(cell.NextCell, window.Get<Cell>("_selectedMeasurementCell"));
                     }
+
+                    // From a distortion cell, the last one included, the walks start at its row.
+                    var frequencies = window.Get<ExtendedDataGridView>("_gridFrequency");
+                    var first = Cells(frequencies).OfType<ExtendedDataGridView.DeviationCell>().First();
+                    var distortion = Cells(frequencies).OfType<ExtendedDataGridView.DistortionCell>().Last();
+                    frequencies.SelectedCell = distortion;
+                    PressInTime(Keys.N);
+                    Assert.Same(distortion.PreviousCell, window.Get<Cell>("_selectedMeasurementCell"));
+                    frequencies.SelectedCell = distortion;
+                    PressInTime(Keys.B);
+                    Assert.Same(first, window.Get<Cell>("_selectedMeasurementCell"));
+                    frequencies.SelectedCell = distortion;
+                    PressInTime(Keys.D);
+                    Assert.Same(first, window.Get<Cell>("_selectedMeasurementCell"));
+
+                    // With no grid at all the moving keys do nothing.
+                    window.LoadMeasurementOrSetup(MainFormTests.WriteSetup(meter.Folder, "No grid.nas", s =>
+                        s.MeasurementTypes = new MeasurementTypes()));
+                    foreach (var key in new[] { Keys.U, Keys.D, Keys.N, Keys.B }) Assert.True(Press(window, key));
                 }
             }
         }

@@ -168,7 +168,7 @@ namespace BralaZo.Tests
             measuring.SetupSent -= setupSent;
             communication.CommunicationThreadDied -= died;
             // A moment for the communication thread to take up its next action, as before a
-            // user's next step: its queue is not safe against both threads changing it at once.
+            // user's next step.
             Thread.Sleep(100);
         }
 

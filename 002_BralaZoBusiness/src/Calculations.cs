@@ -51,8 +51,9 @@ namespace BralaZo.Business
         }
 
         /// <summary>
-        /// Returns distortion as a percentage. Returns null when the fourth harmonic's band code is
-        /// above 43, or when any band for harmonics 2 to 4 is missing, invalid or has no value.
+        /// Returns distortion as a percentage. Returns null when no band has Ok status, when the
+        /// fourth harmonic's band code is above 43, or when any band for harmonics 2 to 4 is
+        /// missing, invalid or has no value.
         /// </summary>
         public static double? CalculateDistortion(double actualFrequency, FrequencyValue[] spectrumLevels)
         {
@@ -84,6 +85,11 @@ namespace BralaZo.Business
                 {
                     fMax = level;
                 }
+            }
+
+            if (fMax == null)
+            {
+                return null;
             }
 
             // Harmonic bands are found by code, computed from two, three and four times the
@@ -243,7 +249,8 @@ namespace BralaZo.Business
         /// <summary>
         /// Estimates the tone frequency from the loudest Ok band and how far its louder neighbour
         /// lies below it. The result is marked invalid when the peak is outside 20 to 20000, is the
-        /// lowest band, or has a neighbour without Ok status.
+        /// lowest band, has a neighbour without Ok status, or is the 20000 band (code 43) with an
+        /// upper neighbour at least as loud, which set A has no entry for.
         /// </summary>
         public static MeasuredFrequency CalculateActualFrequency(FrequencyValue[] spectrumLevels)
         {
@@ -290,6 +297,11 @@ namespace BralaZo.Business
             var next = lvlNext.Value.Value;
             var prev = lvlPrevious.Value.Value;
 
+            if (next >= prev && fMax.Frequency.Code - 13 >= FormulaAa.Length)
+            {
+                return new MeasuredFrequency(null, false);
+            }
+
             double value;
             double a;
             double b;
@@ -327,7 +339,7 @@ namespace BralaZo.Business
 
         /// <summary>
         /// Coefficients a to d of set A, used when the upper neighbour is at least as loud as the
-        /// lower one; one entry per band code starting at 13.
+        /// lower one; one entry per band code from 13 to 42.
         /// </summary>
         private static readonly double[] FormulaAa =
         {

@@ -9,6 +9,7 @@
  * Cleanup resets them.
  */
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -31,15 +32,17 @@ namespace BralaZo.Business
         #region Private fields
 
         /// <summary>
-        /// Pending device work, filled by callers and drained only by the worker thread.
+        /// Pending device work, filled by callers and drained only by the worker thread; every
+        /// access holds its lock.
         /// </summary>
         private readonly Queue<NorAction> _queue;
         private Thread _thread;
         /// <summary>
         /// Last command sent per Command key, used to skip identical resends; cleared when the
-        /// device stops running or communication ends.
+        /// device stops running or communication ends. Concurrent, as callers read it while the
+        /// worker thread writes it.
         /// </summary>
-        private volatile Dictionary<string, ICommand> _sentCommands;
+        private volatile ConcurrentDictionary<string, ICommand> _sentCommands;
         /// <summary>
         /// Polled by the worker loop; once set, the loop exits after its current action, and
         /// exceptions are no longer reported.
@@ -138,9 +141,11 @@ namespace BralaZo.Business
                     // Queued rather than applied at once, so fetching starts after work already
                     // queued. It is marked important so filtering does not drop it, leaving
                     // _stopAutoFetch to cancel it.
-                    _queue.Enqueue(new NorAction(() =>
+                    Enqueue(new NorAction(() =>
                     {
-                        if (_stopAutoFetch)
+                        // Already active when an earlier start action ran after an off and on, whose
+                        // fetch cycle is still going.
+                        if (_stopAutoFetch || _isAutoFetchActive)
                         {
                             return;
                         }
@@ -157,9 +162,12 @@ namespace BralaZo.Business
                 {
                     // Keeps only important actions, in their order, which drops every pending
                     // fetch cycle and ordinary command.
-                    var toKeep = _queue.Where(a => a.IsImportant).ToList();
-                    _queue.Clear();
-                    toKeep.ForEach(_queue.Enqueue);
+                    lock (_queue)
+                    {
+                        var toKeep = _queue.Where(a => a.IsImportant).ToList();
+                        _queue.Clear();
+                        toKeep.ForEach(_queue.Enqueue);
+                    }
                     // A fetch cycle that is already running sees this flag and does not enqueue
                     // its successor.
                     _isAutoFetchActive = false;
@@ -180,7 +188,7 @@ namespace BralaZo.Business
         {
             _controller = controller;
             _soundLevelMeter = soundLevelMeter;
-            _sentCommands = new Dictionary<string, ICommand>();
+            _sentCommands = new ConcurrentDictionary<string, ICommand>();
             _queue = new Queue<NorAction>();
             _stopThread = false;
             // Auto-fetch starts enabled, so StartCommunication begins fetching right away.
@@ -217,10 +225,16 @@ namespace BralaZo.Business
                         // it.
                         while (!_stopThread)
                         {
-                            if (_queue.Count > 0)
+                            NorAction action = null;
+                            lock (_queue)
                             {
-                                _queue.Dequeue().Action();
+                                if (_queue.Count > 0)
+                                {
+                                    action = _queue.Dequeue();
+                                }
                             }
+
+                            action?.Action();
 
                             Thread.Sleep(10);
                         }
@@ -301,7 +315,10 @@ namespace BralaZo.Business
         /// </summary>
         private void Cleanup()
         {
-            _queue.Clear();
+            lock (_queue)
+            {
+                _queue.Clear();
+            }
             _sentCommands.Clear();
             _previousSensitivity = null;
             _previousSecondWeighting = null;
@@ -315,7 +332,7 @@ namespace BralaZo.Business
         {
             // Important, so it still runs after auto-fetch is switched off; stopping also forgets
             // sent commands so they are sent again on the next run.
-            _queue.Enqueue(new NorAction(() =>
+            Enqueue(new NorAction(() =>
             {
                 _soundLevelMeter.SetRunning(running);
                 if (!running)
@@ -338,7 +355,7 @@ namespace BralaZo.Business
             var id = _random.Next(int.MaxValue);
             // MarkerReached fires only after every action queued before the marker has run, which
             // lets callers wait for earlier work.
-            _queue.Enqueue(
+            Enqueue(
                 new NorAction(() => { MarkerReached?.Invoke(this, new MarkerReachedEventArgs(id)); },
                     isImportant: true));
             return id;
@@ -349,7 +366,7 @@ namespace BralaZo.Business
         /// </summary>
         public void ReadPeriod()
         {
-            _queue.Enqueue(new NorAction(() =>
+            Enqueue(new NorAction(() =>
             {
                 // The seconds value is read when the action runs, not when it is queued; the
                 // action is not important, so switching auto-fetch off discards a pending read.
@@ -365,7 +382,7 @@ namespace BralaZo.Business
         /// <param name="timeConstant">Time constant.</param>
         public void SetUpSpeechMeasurement(Filter filter, TimeConstant timeConstant)
         {
-            _queue.Enqueue(new NorAction(() =>
+            Enqueue(new NorAction(() =>
             {
                 _soundLevelMeter.SetUpSpeechMeasurement(filter, timeConstant);
             }));
@@ -380,7 +397,7 @@ namespace BralaZo.Business
         {
             // Reads the cache from the calling thread; true when nothing was sent under this key,
             // or when the last command sent under it differs by Equals.
-            return !_sentCommands.ContainsKey(command.Command) || !_sentCommands[command.Command].Equals(command);
+            return !_sentCommands.TryGetValue(command.Command, out var sent) || !sent.Equals(command);
         }
 
         /// <summary>
@@ -389,11 +406,11 @@ namespace BralaZo.Business
         /// <param name="command">Command.</param>
         public void SendCommand(ICommand command)
         {
-            _queue.Enqueue(new NorAction(() =>
+            Enqueue(new NorAction(() =>
             {
                 // Checked again when the action runs, because an identical command queued earlier
                 // may have been sent in between.
-                if (_sentCommands.ContainsKey(command.Command) && _sentCommands[command.Command].Equals(command))
+                if (_sentCommands.TryGetValue(command.Command, out var sent) && sent.Equals(command))
                 {
                     return;
                 }
@@ -417,7 +434,7 @@ namespace BralaZo.Business
         /// </summary>
         public void ClearStatus()
         {
-            _queue.Enqueue(new NorAction(() =>
+            Enqueue(new NorAction(() =>
             {
                 // The status result is discarded, and unlike CheckStatus no event is raised.
                 _soundLevelMeter.IsStatusOk();
@@ -429,7 +446,7 @@ namespace BralaZo.Business
         /// </summary>
         public void CheckStatus()
         {
-            _queue.Enqueue(new NorAction(() =>
+            Enqueue(new NorAction(() =>
             {
                 if (_soundLevelMeter.IsStatusOk())
                 {
@@ -449,7 +466,7 @@ namespace BralaZo.Business
         /// <param name="sensitivity">Sensitivity.</param>
         public void SetSensitivity(double sensitivity)
         {
-            _queue.Enqueue(new NorAction(() =>
+            Enqueue(new NorAction(() =>
             {
                 // Skipped when IsEqual reports a match with the last value applied; Cleanup resets
                 // that value.
@@ -469,7 +486,7 @@ namespace BralaZo.Business
         /// <param name="filter">Filter.</param>
         public void SetSecondWeighting(Filter filter)
         {
-            _queue.Enqueue(new NorAction(() =>
+            Enqueue(new NorAction(() =>
             {
                 // Null after Cleanup, so the first weighting after connecting is always sent.
                 if (_previousSecondWeighting == filter)
@@ -482,9 +499,17 @@ namespace BralaZo.Business
             }));
         }
 
+        private void Enqueue(NorAction action)
+        {
+            lock (_queue)
+            {
+                _queue.Enqueue(action);
+            }
+        }
+
         private void FetchRequiredValues()
         {
-            _queue.Enqueue(new NorAction(() =>
+            Enqueue(new NorAction(() =>
             {
                 // One fetch cycle reads the level, then the spectrum only when one is configured,
                 // and reports each through its event.

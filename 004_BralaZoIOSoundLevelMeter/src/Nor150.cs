@@ -8,7 +8,7 @@
  * reader, writer and client.
  */
 using System;
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -28,9 +28,11 @@ namespace BralaZo.IO.SoundLevelMeter
         private volatile TcpClient _client;
         /// <summary>
         /// Levels recorded by the background loop, keyed by DateTime.Now.Ticks / 10000, which is
-        /// milliseconds; they are cleared whenever recording stops.
+        /// milliseconds, so a later reading within the same millisecond replaces the earlier one;
+        /// they are cleared whenever recording stops. Concurrent, as callers read and clear it
+        /// while the loop adds to it.
         /// </summary>
-        private volatile Dictionary<long, SoundPressureLevel> _measuredValues = new Dictionary<long, SoundPressureLevel>();
+        private volatile ConcurrentDictionary<long, SoundPressureLevel> _measuredValues = new ConcurrentDictionary<long, SoundPressureLevel>();
         private volatile StreamReader _reader;
         private volatile StreamWriter _writer;
 
@@ -141,8 +143,9 @@ namespace BralaZo.IO.SoundLevelMeter
 
         /// <summary>
         /// Starts or stops the background recording thread and blocks until IsRunning matches the
-        /// request; the thread sets the flag true when it begins and false in its finally block
-        /// when it leaves.
+        /// request or the thread has ended; the thread sets the flag true when it begins and false
+        /// in its finally block when it leaves, so a thread that fails at once leaves IsRunning
+        /// false.
         /// </summary>
         public void SetRunning(bool running)
         {
@@ -168,7 +171,7 @@ namespace BralaZo.IO.SoundLevelMeter
                         {
                             SendString(command);
                             var measuredValue = ReadSoundPressureLevel();
-                            _measuredValues.Add(DateTime.Now.Ticks / 10000, measuredValue);
+                            _measuredValues[DateTime.Now.Ticks / 10000] = measuredValue;
                             Thread.Sleep(1);
                         }
                     }
@@ -192,7 +195,7 @@ namespace BralaZo.IO.SoundLevelMeter
                 _measuredValues.Clear();
             }
 
-            while (_isRunning != running) Thread.Sleep(1);
+            while (_isRunning != running && _thread.IsAlive) Thread.Sleep(1);
         }
 
         /// <summary>

@@ -146,11 +146,11 @@ namespace BralaZo.IO.SoundLevelMeter
 
             // Requests the last values counted back from the stored count: with 10 stored, seconds
             // 3, Fast and option 5, this sends UO20,7,3 and reads three replies; start never goes
-            // below zero.
+            // below zero, and with 2 stored, seconds 3 sends UO20,0,2.
             var start = count - seconds;
             if (start < 0)
                 start = 0;
-            var amount = seconds;
+            var amount = count - start;
 
             SendCommand($"UO{time},{start},{amount}");
 

@@ -361,10 +361,12 @@ namespace BralaZo
             // Null when no measurement type is enabled, in which case no cell is selected.
             tabSelectionPriorityGrid?.SelectNextCell();
 
-            // Clears the controls and every row style except the first, so AddDataTable starts
-            // again from a single row. With RowCount 5, the loop removes four styles, each at
+            // Clears and disposes the old captions and grids, and removes every row style except
+            // the first, so AddDataTable starts again from a single row. With RowCount 5, the loop removes four styles, each at
             // index 1.
+            var oldControls = tablePanelData.Controls.Cast<System.Windows.Forms.Control>().ToList();
             tablePanelData.Controls.Clear();
+            oldControls.ForEach(c => c.Dispose());
             for (var i = 1; i < tablePanelData.RowCount; i++)
             {
                 tablePanelData.RowStyles.RemoveAt(1);
@@ -510,13 +512,14 @@ namespace BralaZo
         }
 
         /// <summary>
-        /// Returns the data grid view corresponding to the currently selected cell
+        /// Returns the data grid view corresponding to the currently selected cell, or null when
+        /// no cell is selected or its grid is gone.
         /// </summary>
         private Component.ExtendedDataGridView GetCurrentDataGridView()
         {
             Component.ExtendedDataGridView gridView = null;
 
-            switch (_selectedMeasurementCell.Measurement)
+            switch (_selectedMeasurementCell?.Measurement)
             {
                 case FrequencyMeasurement _:
                     gridView = _gridFrequency;
@@ -564,9 +567,9 @@ namespace BralaZo
 
         /// <summary>
         /// Clears both flags only when SaveSetup returns normally, so the title is rebuilt without
-        /// New and without the asterisk.
+        /// New and without the asterisk, and returns whether it did.
         /// </summary>
-        private void SaveMeasurementAs(string fileName)
+        private bool SaveMeasurementAs(string fileName)
         {
             try
             {
@@ -575,16 +578,17 @@ namespace BralaZo
             catch (Exception ex)
             {
                 HandleException(ex);
-                return;
+                return false;
             }
 
             IsSetup = false;
             IsSavingNeeded = false;
+            return true;
         }
 
         /// <summary>
-        /// Returns false only when the dialog is cancelled. SaveMeasurementAs reports the outcome
-        /// of the save itself.
+        /// Returns false when the dialog is cancelled or the save fails; SaveMeasurementAs reports
+        /// a failure.
         /// </summary>
         private bool ShowSaveAsDialog()
         {
@@ -598,9 +602,7 @@ namespace BralaZo
                 return false;
             }
 
-            SaveMeasurementAs(saveMeasurementDialog.FileName);
-
-            return true;
+            return SaveMeasurementAs(saveMeasurementDialog.FileName);
         }
 
         /// <summary>
@@ -1237,11 +1239,11 @@ namespace BralaZo
             {
                 case Keys.U:
                 case Keys.Up | Keys.Control:
-                    GetCurrentDataGridView().SelectPreviousCell();
+                    GetCurrentDataGridView()?.SelectPreviousCell();
                     return true;
                 case Keys.D:
                 case Keys.Down | Keys.Control:
-                    GetCurrentDataGridView().SelectNextCell();
+                    GetCurrentDataGridView()?.SelectNextCell();
                     return true;
                 case Keys.N:
                 case Keys.Right | Keys.Control:
@@ -1349,7 +1351,7 @@ namespace BralaZo
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            _controller.Dispose();
+            _controller?.Dispose();
 
             if (disposing && (components != null))
             {

@@ -32,7 +32,7 @@ public class SoundPressureLevel
         {
             SoundPressureLevelStatus.Valid => Value?.ToString("##0.0' dB'") ?? "-",
             SoundPressureLevelStatus.Overload => Value?.ToString("'*'##0.0' dB'") ?? "-",
-            SoundPressureLevelStatus.NoData => "-" + CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator + "- dB",
+            SoundPressureLevelStatus.NoData => "-" + CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator + "- dB",
             _ => throw new ArgumentOutOfRangeException()
         };
     }

@@ -6,6 +6,7 @@
  * wrong type makes a cast throw.
  */
 using System;
+using System.Linq;
 
 using BralaZo.Common.Extensions;
 using BralaZo.Common.Settings;
@@ -253,10 +254,11 @@ public static class MeasurementInfoExtensions
                 case MeasurementInfo.TargetLevel:
                     return ((double?)value1).IsEqual((double?)value2);
                 case MeasurementInfo.Frequency:
-                    // A null value1 throws, and the catch returns false.
-                    return ((Frequency)value1).Equals((Frequency)value2);
+                    // Compared by value, as each measurement makes its own; a null value1 throws,
+                    // and the catch returns false.
+                    return ((Frequency)value1).CompareTo((Frequency)value2) == 0;
                 case MeasurementInfo.Spectrum:
-                    return ((Frequency[])value1).Equals((Frequency[])value2);
+                    return ((Frequency[])value1).Select(f => f.Value).SequenceEqual(((Frequency[])value2).Select(f => f.Value));
                 case MeasurementInfo.CalculateDistortion:
                     return (bool)value1 == (bool)value2;
                 case MeasurementInfo.CalculateActualFrequency:

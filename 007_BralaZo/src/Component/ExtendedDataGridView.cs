@@ -604,7 +604,8 @@ namespace BralaZo.Component
 
             // The whole cell is filled first, which is why the Background part is left out of
             // e.Paint below.
-            e.Graphics.FillRectangle(new SolidBrush(backColor), e.CellBounds);
+            using var backBrush = new SolidBrush(backColor);
+            e.Graphics.FillRectangle(backBrush, e.CellBounds);
             // Every cell in a merged range paints the whole merged block and skips its own
             // content, so no inner grid lines or separate values appear.
             foreach (CellRange c in ConnectedCells)
@@ -651,10 +652,13 @@ namespace BralaZo.Component
             float textX = x + width / 2f - textSize.Width / 2f;
             float textY = y + height / 2f - textSize.Height / 2f;
 
-            graphics.FillRectangle(new SolidBrush(style.BackColor), textX, textY, textSize.Width, textSize.Height);
-            graphics.DrawString(text, style.Font, new SolidBrush(style.ForeColor), textX, textY);
+            using var backBrush = new SolidBrush(style.BackColor);
+            using var textBrush = new SolidBrush(style.ForeColor);
+            using var pen = new Pen(GridColor);
+            graphics.FillRectangle(backBrush, textX, textY, textSize.Width, textSize.Height);
+            graphics.DrawString(text, style.Font, textBrush, textX, textY);
             // Outlines the merged block once, shifted up and left by one pixel.
-            graphics.DrawRectangle(new Pen(GridColor), x - 1, y - 1, width, height);
+            graphics.DrawRectangle(pen, x - 1, y - 1, width, height);
         }
 
         /// <summary>
@@ -666,7 +670,7 @@ namespace BralaZo.Component
         {
             foreach (CellRange r in BoldBorderedCells)
             {
-                Pen p = new Pen(GridColor, BoldBorderStrokeWidth);
+                using Pen p = new Pen(GridColor, BoldBorderStrokeWidth);
                 if (r.IsInRange(cell))
                 {
                     // A cell can touch several edges; a one-cell range gets all four lines.

@@ -66,11 +66,17 @@ namespace BralaZo.Component
             }
 
             // Only deviation cells are in the ring; distortion cells are linked only from their
-            // neighbouring deviation cells and are not part of the ring.
+            // neighbouring deviation cells and are not part of the ring. The last one points on to
+            // the first cell, as the others point on to the next row.
             if (TempCell != null)
             {
                 TempCell.NextCell = FirstCell;
                 FirstCell.PreviousCell = TempCell;
+                if (TempCell is DeviationCell cell && cell.DistortionCell != null)
+                {
+                    cell.DistortionCell.NextCell = FirstCell;
+                    cell.DistortionCell.PreviousCell = TempCell;
+                }
             }
             TempCell = null;
         }
@@ -317,12 +323,13 @@ namespace BralaZo.Component
         /// <summary>
         /// Follows NextCell until the channel measurement changes and selects the first linked cell
         /// of the next channel column, wrapping at the end of the ring. Distortion cells are not in
-        /// the ring, so they are never selected here. With a single column the walk ends back at
-        /// the selected cell, which stays selected.
+        /// the ring, so they are never selected here, and a walk from one starts at its deviation
+        /// cell. With a single column the walk ends back at that start cell, which is selected.
         /// </summary>
         public void SelectNextChannelMeasurement()
         {
-            var currentMeasurement = SelectedCell;
+            var start = SelectedCell is DistortionCell ? SelectedCell.PreviousCell : SelectedCell;
+            var currentMeasurement = start;
             FrequencyMeasurement currentValue;
             FrequencyMeasurement nextValue;
             
@@ -331,7 +338,7 @@ namespace BralaZo.Component
                 currentValue = (FrequencyMeasurement)currentMeasurement.Measurement;
                 currentMeasurement = currentMeasurement.NextCell;
                 nextValue = (FrequencyMeasurement)currentMeasurement.Measurement;
-            } while (currentValue.ChannelMeasurement == nextValue.ChannelMeasurement && currentMeasurement != SelectedCell);
+            } while (currentValue.ChannelMeasurement == nextValue.ChannelMeasurement && currentMeasurement != start);
 
             //select value cell by default
             SelectedCell = currentMeasurement;
@@ -340,12 +347,14 @@ namespace BralaZo.Component
         /// <summary>
         /// Walks back and stops at the second channel change, then selects that cell's NextCell,
         /// the first linked cell of the previous channel column. Example: from any cell of column C
-        /// in A, B, C, the walk stops on A's last cell and selects B's first cell. With a single
-        /// column the walk ends back at the selected cell and selects its NextCell.
+        /// in A, B, C, the walk stops on A's last cell and selects B's first cell. A walk from a
+        /// distortion cell starts at its deviation cell. With a single column the walk ends back at
+        /// that start cell and selects its NextCell.
         /// </summary>
         public void SelectPreviousMeasurement()
         {
-            var currentMeasurement = SelectedCell;
+            var start = SelectedCell is DistortionCell ? SelectedCell.PreviousCell : SelectedCell;
+            var currentMeasurement = start;
             FrequencyMeasurement currentValue;
             FrequencyMeasurement nextValue;
             int i = 0;
@@ -359,7 +368,7 @@ namespace BralaZo.Component
                 if (currentValue.ChannelMeasurement != nextValue.ChannelMeasurement)
                     i++;
 
-            } while ((currentValue.ChannelMeasurement == nextValue.ChannelMeasurement || i < 2) && currentMeasurement != SelectedCell);
+            } while ((currentValue.ChannelMeasurement == nextValue.ChannelMeasurement || i < 2) && currentMeasurement != start);
 
             //select value cell by default
             SelectedCell = currentMeasurement.NextCell;

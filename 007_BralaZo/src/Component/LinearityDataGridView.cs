@@ -72,7 +72,7 @@ namespace BralaZo.Component
             BoldBorderedCells.Add(new CellRange(1, 1, Table.Columns.Count - 1, Table.Rows.Count - 1));
             BoldBorderedCells.Add(new CellRange(0, 0, 0, Table.Rows.Count - 1));
 
-            BoldBorderedCells.Add(new CellRange(Table.Columns.Count - 1, 0, Table.Columns.Count - 1, Table.Rows.Count));
+            BoldBorderedCells.Add(new CellRange(Table.Columns.Count - 1, 0, Table.Columns.Count - 1, Table.Rows.Count - 1));
         }
 
         /// <summary>

@@ -286,16 +286,22 @@ namespace BralaZo.Control
 
         private void ClearValues()
         {
+            var labels = tableValues.Controls.OfType<Label>().ToList();
             tableValues.Controls.Clear();
-            // Back to the single designer row, so that AddValue starts placing rows at index 1
-            // again.
+            labels.ForEach(l => l.Dispose());
+            // Back to the single designer row and its style, so that AddValue starts placing rows
+            // at index 1 again.
             tableValues.RowCount = 1;
+            while (tableValues.RowStyles.Count > 1) tableValues.RowStyles.RemoveAt(1);
         }
 
         private void ClearInfo()
         {
+            var labels = tableInfo.Controls.OfType<Label>().ToList();
             tableInfo.Controls.Clear();
+            labels.ForEach(l => l.Dispose());
             tableInfo.RowCount = 1;
+            while (tableInfo.RowStyles.Count > 1) tableInfo.RowStyles.RemoveAt(1);
         }
 
         /// <summary>
