@@ -362,8 +362,8 @@ namespace BralaZo
             tabSelectionPriorityGrid?.SelectNextCell();
 
             // Clears and disposes the old captions and grids, and removes every row style except
-            // the first, so AddDataTable starts again from a single row. With RowCount 5, the loop removes four styles, each at
-            // index 1.
+            // the first, so AddDataTable starts again from a single row. With RowCount 5, the loop
+            // removes four styles, each at index 1.
             var oldControls = tablePanelData.Controls.Cast<System.Windows.Forms.Control>().ToList();
             tablePanelData.Controls.Clear();
             oldControls.ForEach(c => c.Dispose());

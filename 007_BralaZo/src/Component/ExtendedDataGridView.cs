@@ -668,9 +668,9 @@ namespace BralaZo.Component
         /// </summary>
         private void DrawBoldBorders(Graphics graphics, CellPosition cell, Rectangle cellBounds)
         {
+            using Pen p = new Pen(GridColor, BoldBorderStrokeWidth);
             foreach (CellRange r in BoldBorderedCells)
             {
-                using Pen p = new Pen(GridColor, BoldBorderStrokeWidth);
                 if (r.IsInRange(cell))
                 {
                     // A cell can touch several edges; a one-cell range gets all four lines.
