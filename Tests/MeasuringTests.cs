@@ -6,7 +6,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading.Tasks;
+using System.Threading;
 using System.Windows.Forms;
 using BralaZo.Business;
 using BralaZo.Business.Measuring;
@@ -285,12 +285,23 @@ namespace BralaZo.Tests
                         s.AdditionalMeasurements.RemoveAt(1);
                         s.Frequencies.RemoveAll(f => f.Value > 4000);
                     }));
-                    // A walk that never ends is pressed on another thread, so the test fails instead.
+                    // Pressed on the window's thread as the program does; a walk that never ends is
+                    // aborted by a watchdog, so the test fails instead of hanging.
                     void PressInTime(Keys key)
                     {
-                        var press = Task.Run(() => Press(window, key));
-                        Assert.True(Wait.Until(() => press.IsCompleted, 5000), key + " in " + Selected());
-                        Assert.True(press.Result);
+                        var thread = Thread.CurrentThread;
+                        try
+                        {
+                            using (new System.Threading.Timer(_ => thread.Abort(), null, 5000, Timeout.Infinite))
+                            {
+                                Assert.True(Press(window, key));
+                            }
+                        }
+                        catch (ThreadAbortException)
+                        {
+                            Thread.ResetAbort();
+                            Assert.True(false, key + " in " + Selected());
+                        }
                     }
                     foreach (var grid in new[] { "_gridFrequency", "_gridAdditional", "_gridSystemCalibration" })
                     {
