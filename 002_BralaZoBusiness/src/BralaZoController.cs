@@ -18,6 +18,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using BralaZo.Business.Exceptions;
 using BralaZo.Business.Measuring;
+using BralaZo.Common;
 using BralaZo.Common.Data;
 using BralaZo.Common.Settings;
 using BralaZo.IO.ErrorLogger;
@@ -102,14 +103,14 @@ namespace BralaZo.Business
             _settingsFile = new JsonFile(typeof(Settings));
             // The error log path sits under the user's local application data folder and is
             // expanded once, here.
-            ErrorLogger = new FileErrorLogger { FileName = Environment.ExpandEnvironmentVariables(@"%localappdata%\Valdevel\BralaZo\Error.log") };
+            ErrorLogger = new FileErrorLogger { FileName = Environment.ExpandEnvironmentVariables(GlobalVariables.ProgramDataFolderPath + GlobalVariables.ErrorLogFileName) };
         }
 
         public void Init()
         {
             // Settings are loaded first because the dongle message language, both table paths and
             // the meter type all come from them.
-            string settingsPath = Environment.ExpandEnvironmentVariables(@"%localappdata%\Valdevel\BralaZo\Settings.json");
+            string settingsPath = Environment.ExpandEnvironmentVariables(GlobalVariables.ProgramDataFolderPath + GlobalVariables.SettingsFileName);
 
             try
             {
@@ -183,7 +184,7 @@ namespace BralaZo.Business
             {
                 // The vendor file lies in the program's base directory and is named Vendor, with
                 // no extension.
-                vendorFile.Load(AppDomain.CurrentDomain.BaseDirectory + "\\Vendor");
+                vendorFile.Load(AppDomain.CurrentDomain.BaseDirectory + "\\" + GlobalVariables.VendorInfoFileName);
                 VendorInfo = (Dictionary<string, string>)vendorFile.Data;
             }
             catch (Exception e)
@@ -255,7 +256,7 @@ namespace BralaZo.Business
             // Name and data are kept so that a failed load can put the previous setup back and
             // CurrentSetup never points to a half-loaded file.
             string fileNameBackup = _setupFile.FileName;
-            object fileBackup = _setupFile.Data;
+            object dataBackup = _setupFile.Data;
 
             try
             {
@@ -266,7 +267,7 @@ namespace BralaZo.Business
             }
             catch (Exception e)
             {
-                _setupFile.RestoreBackup(fileBackup);
+                _setupFile.RestoreBackup(dataBackup);
                 _setupFile.FileName = fileNameBackup;
                 // The error reports the name as it was passed in, before variable expansion.
                 throw new FileOperationException(fileName, e);

@@ -10,6 +10,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BralaZo.Common;
 using BralaZo.Common.Data;
 using BralaZo.Common.Extensions;
 using BralaZo.Common.Measurement;
@@ -119,18 +120,18 @@ namespace BralaZo.Business
 
             // Sums the powers of harmonics 2, 3 and 4, each reduced by its compensation first;
             // index starts at 2 to match the first harmonic in the array.
-            double spectrumSum = 0;
+            double harmonicSum = 0;
             var index = 2;
             foreach (var freqLevel in freqLevels)
             {
                 var harmComp = CdtComp(index++);
                 var subLevel = freqLevel.Value.Value - harmComp;
-                spectrumSum += DelogarithmDbValue(subLevel);
+                harmonicSum += DelogarithmDbValue(subLevel);
             }
 
             // The reference is the total power of every valid band, fundamental and harmonics
             // included, not the fundamental band alone.
-            var fundamentalSum = spectrumLevels
+            var totalSum = spectrumLevels
                 .Where(f => f.Value.Status != SoundPressureLevelStatus.Invalid
                             && f.Value.Value != null)
                 .Sum(f => DelogarithmDbValue(f.Value.Value.Value));
@@ -138,7 +139,7 @@ namespace BralaZo.Business
             // Square root of the power ratio, in percent to four decimals. Example: a 90 dB
             // fundamental with three 50 dB harmonics gives 3e5 over about 1.0003e9, so about
             // 1.7318 %.
-            return Math.Round(Math.Sqrt(spectrumSum / fundamentalSum) * 100, 4);
+            return Math.Round(Math.Sqrt(harmonicSum / totalSum) * 100, 4);
         }
 
         /// <summary>
@@ -173,8 +174,8 @@ namespace BralaZo.Business
         {
             // Null when no entry is named after the 80 level, which fails the whole check.
             var diffLevel = measuredData
-                .FirstOrDefault(d => d.Name.Equals(80.0.ToDisplayString()))
-                ?.MeasuredValue - 80.0;
+                .FirstOrDefault(d => d.Name.Equals(GlobalVariables.LinearityCorrectionBase.ToDisplayString()))
+                ?.MeasuredValue - GlobalVariables.LinearityCorrectionBase;
 
             if (diffLevel == null)
             {
@@ -208,10 +209,10 @@ namespace BralaZo.Business
             // checked.
             foreach (var level in levels)
             {
-                var ld = measuredData.FirstOrDefault(d => d.Name.Equals(level.ToDisplayString()));
-                if (ld != null)
+                var linearityData = measuredData.FirstOrDefault(d => d.Name.Equals(level.ToDisplayString()));
+                if (linearityData != null)
                 {
-                    if ( ld.Name.Equals(80.0.ToDisplayString()))
+                    if ( linearityData.Name.Equals(GlobalVariables.LinearityCorrectionBase.ToDisplayString()))
                     {
                         prevLinearityData = null;
                     }
@@ -219,11 +220,11 @@ namespace BralaZo.Business
                     {
                         // Checks each entry's Value, not its MeasuredValue, against the last
                         // non-80 entry seen since the latest reset.
-                        if (!IsLinearityDeviationOk(ld.Value, prevLinearityData?.Value))
+                        if (!IsLinearityDeviationOk(linearityData.Value, prevLinearityData?.Value))
                         {
                             return false;
                         }
-                        prevLinearityData = ld;
+                        prevLinearityData = linearityData;
                     }
                 }
             }

@@ -75,8 +75,8 @@ namespace BralaZo.Business
         public event EventHandler<SoundPressureLevelUpdatedEventArgs> SoundPressureLevelUpdated;
         public event EventHandler<SpectrumUpdatedEventArgs> SpectrumUpdated;
         public event EventHandler<PeriodUpdatedEventArgs> PeriodUpdated;
-        public event EventHandler<System.Threading.ThreadExceptionEventArgs> CommunicationThreadDied;
-        public event EventHandler<System.Threading.ThreadExceptionEventArgs> StatusCheckNotOk;
+        public event EventHandler<ThreadExceptionEventArgs> CommunicationThreadDied;
+        public event EventHandler<ThreadExceptionEventArgs> StatusCheckNotOk;
         public event EventHandler<MarkerReachedEventArgs> MarkerReached;
 
         #endregion
@@ -177,7 +177,7 @@ namespace BralaZo.Business
 
         #endregion
 
-        #region Public methodss
+        #region Public methods
 
         /// <summary>
         ///     Initializes a new instance of the <see cref="BralaZo.Business.CommunicationController" /> class.
@@ -253,7 +253,7 @@ namespace BralaZo.Business
                         Exception error = new CommunicationWithMeasuringDeviceFailedException(
                             string.Format(Language.ConnectionLostError, e.Message), e);
                         Cleanup();
-                        CommunicationThreadDied?.Invoke(this, new System.Threading.ThreadExceptionEventArgs(error));
+                        CommunicationThreadDied?.Invoke(this, new ThreadExceptionEventArgs(error));
                         _soundLevelMeter.Disconnect();
                     }
                 });
@@ -456,7 +456,7 @@ namespace BralaZo.Business
                 // A bad status is reported through the event as an InvalidCommandException instead
                 // of being thrown, so the worker keeps running.
                 StatusCheckNotOk?.Invoke(this,
-                    new System.Threading.ThreadExceptionEventArgs(new InvalidCommandException()));
+                    new ThreadExceptionEventArgs(new InvalidCommandException()));
             }, isImportant: true));
         }
 

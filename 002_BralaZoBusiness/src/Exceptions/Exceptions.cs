@@ -56,8 +56,8 @@ namespace BralaZo.Business.Exceptions
 	[Serializable]
 	public class FilePropertyDuplicateValueException : Exception
 	{
-		public FilePropertyDuplicateValueException(Type type, string property, object duplicateString)
-			: base(string.Format(Language.ExceptionDuplicateValue, type, property, duplicateString))
+		public FilePropertyDuplicateValueException(Type type, string property, object duplicateValue)
+			: base(string.Format(Language.ExceptionDuplicateValue, type, property, duplicateValue))
 		{
 		}
 	}

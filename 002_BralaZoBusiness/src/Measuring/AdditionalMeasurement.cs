@@ -46,9 +46,9 @@ namespace BralaZo.Business.Measuring
             Settings[MeasurementInfo.CorrectionTable] = correctionTable?.Values.FirstOrDefault(v => v.Name == ExtraMeasurement.Name)?.Val ?? 0;
             Settings[MeasurementInfo.MicrophoneCorrectionTable] = microphoneCorrectionTable?.Values.FirstOrDefault(v => v.Name == ExtraMeasurement.Name)?.Val ?? 0;
 
-            // Uses the device's filter for this tone measurement, or 0 when none is set. No time
+            // Uses the device's filter for this tone measurement, or Lin when none is set. No time
             // constant or duration is set here.
-            Settings[MeasurementInfo.Filter] = deviceSettings?.Filters.FirstOrDefault(f => f.For == ToneMeasurement.Name)?.Filter ?? 0;
+            Settings[MeasurementInfo.Filter] = deviceSettings?.Filters.FirstOrDefault(f => f.For == ToneMeasurement.Name)?.Filter ?? default(Filter);
             Settings[MeasurementInfo.Sensitivity] = Calculations.CalculateSensitivity(deviceSettings?.Calibration.Sensitivity ?? 0, Device.IsBoneConductor);
 
             Commands = GetCommandsToExecute(Controller.CurrentSetup.GetCommands(measuringDevice), Device.GetCommands(measuringDevice), ToneMeasurement.GetCommands(measuringDevice));
@@ -58,9 +58,9 @@ namespace BralaZo.Business.Measuring
         {
             // The measured level is stored as given, without the one-decimal rounding of the
             // recording variant. Both writes always run, and the result is true if either changed.
-            var d = SetValue(ValueType.Deviation, this[MeasurementValue.SoundLevelMeasured]);
-            var a = SetValue(ValueType.Attenutator, this[MeasurementInfo.AttenuatorSetting]);
-            return d || a;
+            var deviationChanged = SetValue(ValueType.Deviation, this[MeasurementValue.SoundLevelMeasured]);
+            var attenuatorChanged = SetValue(ValueType.Attenutator, this[MeasurementInfo.AttenuatorSetting]);
+            return deviationChanged || attenuatorChanged;
         }
     }
 }

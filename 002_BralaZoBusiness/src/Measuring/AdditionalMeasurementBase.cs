@@ -55,11 +55,11 @@ namespace BralaZo.Business.Measuring
 
             // Any setting that is not present counts as 0, so a missing correction table leaves
             // the level uncorrected rather than failing.
-            var issl = (double?)this[MeasurementInfo.CorrectionTable] ?? 0;
-            var icc = (double?)this[MeasurementInfo.MicrophoneCorrectionTable] ?? 0;
-            var atn = (double?)this[MeasurementInfo.AttenuatorSetting] ?? 0;
+            var correction = (double?)this[MeasurementInfo.CorrectionTable] ?? 0;
+            var microphoneCorrection = (double?)this[MeasurementInfo.MicrophoneCorrectionTable] ?? 0;
+            var attenuatorSetting = (double?)this[MeasurementInfo.AttenuatorSetting] ?? 0;
 
-            return Calculations.CalculateDeviation(soundPressureLevel.Value, atn, issl, icc);
+            return Calculations.CalculateDeviation(soundPressureLevel.Value, attenuatorSetting, correction, microphoneCorrection);
         }
 
         public override bool IsValueValid(ValueType type)

@@ -94,9 +94,9 @@ namespace BralaZo.Business.Measuring
             }
             // Both writes are stored in locals first, so the attenuator is saved even when the
             // deviation write already returned true.
-            var d = SetValue(ValueType.Deviation, deviation);
-            var a = SetValue(ValueType.Attenutator, this[MeasurementInfo.AttenuatorSetting]);
-            return d || a;
+            var deviationChanged = SetValue(ValueType.Deviation, deviation);
+            var attenuatorChanged = SetValue(ValueType.Attenutator, this[MeasurementInfo.AttenuatorSetting]);
+            return deviationChanged || attenuatorChanged;
         }
 
         public override void StartMeasurement(Measurement previousMeasurement)

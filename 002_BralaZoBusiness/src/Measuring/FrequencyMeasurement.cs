@@ -50,10 +50,10 @@ namespace BralaZo.Business.Measuring
         public override double? CalculateDeviation(double? soundPressureLevel)
         {
             if (soundPressureLevel == null) return null;
-            var attenuator = (double? ) this[MeasurementInfo.HearingLevelTableValue] ?? 0;
-            var absorption= (double? ) this[MeasurementInfo.MicrophoneCorrectionValue] ?? 0; 
+            var correction = (double? ) this[MeasurementInfo.HearingLevelTableValue] ?? 0;
+            var microphoneCorrection= (double? ) this[MeasurementInfo.MicrophoneCorrectionValue] ?? 0; 
             var attenuatorSetting = (double? ) this[MeasurementInfo.AttenuatorSingleFrequency] ?? 0;
-            return Calculations.CalculateDeviation(soundPressureLevel.Value, attenuatorSetting, attenuator, absorption);
+            return Calculations.CalculateDeviation(soundPressureLevel.Value, attenuatorSetting, correction, microphoneCorrection);
 
         }
 
@@ -69,15 +69,15 @@ namespace BralaZo.Business.Measuring
             var frequency = Frequency.Value;
             var deviceSettings = Controller.Settings.Devices.FirstOrDefault(d => d.Name == Device.Name);
             var frequencyName = frequency.ToDisplayString();
-            var hlTable = Controller.HearingLevelTables.FirstOrDefault(t => t.Name == deviceSettings?.HearingLevel.HearingLevelTable);
+            var hearingLevelTable = Controller.HearingLevelTables.FirstOrDefault(t => t.Name == deviceSettings?.HearingLevel.HearingLevelTable);
             // Uses the correction table that the device settings assign to this tone measurement's
             // name.
-            var absorptionCorrections = Controller.CorrectionTables.FirstOrDefault(t => t.Name == deviceSettings?.CorrectionTables.FirstOrDefault(c => c.For == ToneMeasurement.Name)?.Name);
-            var correctionTable = Controller.CorrectionTables.FirstOrDefault(t => t.Name == deviceSettings?.MicrophoneCorrectionTable);
+            var correctionTable = Controller.CorrectionTables.FirstOrDefault(t => t.Name == deviceSettings?.CorrectionTables.FirstOrDefault(c => c.For == ToneMeasurement.Name)?.Name);
+            var microphoneCorrectionTable = Controller.CorrectionTables.FirstOrDefault(t => t.Name == deviceSettings?.MicrophoneCorrectionTable);
             // Distortion is measured only up to a quarter of the measuring device's maximum
             // frequency: if that maximum casts to 20000, a 6000 Hz tone has no distortion check.
-            var maxFrequency = (double) Controller.Settings.Connection.MeasuringDevice.MaxFrequency() / 4;
-            var hasDistortion = ChannelMeasurement.HasDistortion && frequency <= maxFrequency;
+            var maxDistortionFrequency = (double) Controller.Settings.Connection.MeasuringDevice.MaxFrequency() / 4;
+            var hasDistortion = ChannelMeasurement.HasDistortion && frequency <= maxDistortionFrequency;
 
             var frequenciesToFill = new List<Common.Measurement.Frequency>(); 
             // Distortion and actual-frequency measurements need the full range of frequency codes
@@ -91,13 +91,13 @@ namespace BralaZo.Business.Measuring
                 frequenciesToFill.AddRange(Enumerable.Range(codeStart, codeEnd - codeStart + 1).Select(c => new Common.Measurement.Frequency(c)));
             }
 
-            var measurementDevice = Controller.Settings.Connection.MeasuringDevice;
+            var measuringDevice = Controller.Settings.Connection.MeasuringDevice;
 
             // A value already stored on the device for this frequency comes first, then the
             // hearing level table value, then 0.
-            Settings[MeasurementInfo.AttenuatorSingleFrequency] = Device.AttenuatorData?.FirstOrDefault(d => d.Name == frequencyName)?.Value ?? hlTable?.Values.FirstOrDefault(v => v.Name == frequencyName)?.Val ?? 0;
-            Settings[MeasurementInfo.HearingLevelTableValue] = absorptionCorrections?.Values.FirstOrDefault(v => v.Name == frequencyName)?.Val ?? 0;
-            Settings[MeasurementInfo.MicrophoneCorrectionValue] = correctionTable?.Values.FirstOrDefault(v => v.Name == frequencyName)?.Val ?? 0;
+            Settings[MeasurementInfo.AttenuatorSingleFrequency] = Device.AttenuatorData?.FirstOrDefault(d => d.Name == frequencyName)?.Value ?? hearingLevelTable?.Values.FirstOrDefault(v => v.Name == frequencyName)?.Val ?? 0;
+            Settings[MeasurementInfo.HearingLevelTableValue] = correctionTable?.Values.FirstOrDefault(v => v.Name == frequencyName)?.Val ?? 0;
+            Settings[MeasurementInfo.MicrophoneCorrectionValue] = microphoneCorrectionTable?.Values.FirstOrDefault(v => v.Name == frequencyName)?.Val ?? 0;
             Settings[MeasurementInfo.WeightingFilter] = deviceSettings?.Filters.FirstOrDefault(f => f.For == ToneMeasurement.Name)?.Filter ?? default(Filter); 
             Settings[MeasurementInfo.Sensitivity] = Calculations.CalculateSensitivity(deviceSettings?.Calibration.Sensitivity ?? 0, Device.IsBoneConductor);
             Settings[MeasurementInfo.Frequency] = new Common.Measurement.Frequency(frequency);
@@ -108,7 +108,7 @@ namespace BralaZo.Business.Measuring
             Settings[MeasurementInfo.FrequenciesToFill] = frequenciesToFill.Count > 0 ? frequenciesToFill.ToArray(): null;
             // Combines the commands of the current setup, the device and the tone, each built for
             // the connected measuring device.
-            Commands = GetCommandsToExecute(Controller.CurrentSetup.GetCommands(measurementDevice), Device.GetCommands(measurementDevice), ToneMeasurement.GetCommands(measurementDevice));
+            Commands = GetCommandsToExecute(Controller.CurrentSetup.GetCommands(measuringDevice), Device.GetCommands(measuringDevice), ToneMeasurement.GetCommands(measuringDevice));
 
         }
 
@@ -119,18 +119,18 @@ namespace BralaZo.Business.Measuring
         /// </summary>
         public override bool AcceptCurrentValues()
         {
-            var changed1 = SetValue(ValueType.Deviation, this[MeasurementValue.SoundPressureLevelDeviation]);
-            var changed2 = SetValue(ValueType.Attenutator, this[MeasurementInfo.AttenuatorSingleFrequency]);
-            var changed3 = ((bool) this[MeasurementInfo.HasDistortionMeasurement]) && SetValue(ValueType.Distortion, this[MeasurementValue.Distortion]);
-            var changed4 = false;
+            var deviationChanged = SetValue(ValueType.Deviation, this[MeasurementValue.SoundPressureLevelDeviation]);
+            var attenuatorChanged = SetValue(ValueType.Attenutator, this[MeasurementInfo.AttenuatorSingleFrequency]);
+            var distortionChanged = ((bool) this[MeasurementInfo.HasDistortionMeasurement]) && SetValue(ValueType.Distortion, this[MeasurementValue.Distortion]);
+            var frequencyChanged = false;
             if ((bool) this[MeasurementInfo.HasFrequencyMeasurement])
             {
                 var frequency = ((MeasuredFrequency) this[MeasurementValue.MeasuredFrequency])?.Value;
                 // A measured frequency is kept to one decimal place, so 999.96 is stored as
                 // 1000.0.
-                if (frequency != null) changed4 = SetValue(ValueType.FrequencyCalibration, Math.Round(frequency.Value, 1));
+                if (frequency != null) frequencyChanged = SetValue(ValueType.FrequencyCalibration, Math.Round(frequency.Value, 1));
             }
-            return changed1 || changed3 || changed2 || changed4;
+            return deviationChanged || distortionChanged || attenuatorChanged || frequencyChanged;
 
         }
 
@@ -143,15 +143,15 @@ namespace BralaZo.Business.Measuring
             switch (type)
             {
                 case ValueType.FrequencyCalibration:
-                    var frequencyDev = (double? ) GetValue(type);
+                    var measuredFrequency = (double? ) GetValue(type);
                     // The stored actual frequency may differ from the nominal one by at most
                     // ToleranceHz: with 1000 Hz and a tolerance of 5, 1004.2 passes and 1006
                     // fails.
-                    return frequencyDev == null || Frequency.ToleranceHz >= Math.Abs(Frequency.Value - frequencyDev.Value);
+                    return measuredFrequency == null || Frequency.ToleranceHz >= Math.Abs(Frequency.Value - measuredFrequency.Value);
                 case ValueType.Deviation:
-                    var calculatedDev = (double? ) GetValue(type);
+                    var deviation = (double? ) GetValue(type);
                     // With ToleranceDb 1.5, a deviation of -1.2 passes and 1.6 fails.
-                    return calculatedDev == null || Frequency.ToleranceDb >= Math.Abs(calculatedDev.Value);
+                    return deviation == null || Frequency.ToleranceDb >= Math.Abs(deviation.Value);
                 case ValueType.Distortion:
                     var distortion= (double? ) GetValue(type);
                     return distortion == null || Frequency.MaxDistortion > distortion.Value;
@@ -169,9 +169,9 @@ namespace BralaZo.Business.Measuring
             switch (type)
             {
                 case ValueType.FrequencyCalibration:
-                    var frequencyDev = obj as double?;
-                    if (Frequency.Calibration.IsEqual(frequencyDev)) return false;
-                    Frequency.Calibration = frequencyDev;
+                    var measuredFrequency = obj as double?;
+                    if (Frequency.Calibration.IsEqual(measuredFrequency)) return false;
+                    Frequency.Calibration = measuredFrequency;
                     return true;
                 case ValueType.Deviation:
                     var calculatedValue = obj as double?;
@@ -253,10 +253,9 @@ namespace BralaZo.Business.Measuring
                 case ValueType.FrequencyCalibration:
                     return Frequency.Calibration;
                 case ValueType.Deviation:
-                    var calculatedValue = ChannelMeasurement.FrequencyData.FirstOrDefault(d => d.Name.Equals(Frequency.Value.ToDisplayString()))?.Value as double?;
-                    return calculatedValue; 
+                    return ChannelMeasurement.FrequencyData.FirstOrDefault(d => d.Name.Equals(Frequency.Value.ToDisplayString()))?.Value;
                 case ValueType.Distortion:
-                    return ChannelMeasurement.FrequencyData.FirstOrDefault(d => d.Name.Equals(Frequency.Value.ToDisplayString()))?.Distortion as double? ;
+                    return ChannelMeasurement.FrequencyData.FirstOrDefault(d => d.Name.Equals(Frequency.Value.ToDisplayString()))?.Distortion;
                 case ValueType.Attenutator:
                     return Device.AttenuatorData.FirstOrDefault(d => d.Name.Equals(Frequency.Value.ToDisplayString()))?.Value;
                 default:
@@ -272,7 +271,7 @@ namespace BralaZo.Business.Measuring
         public override void OnSelected()
         {
             var frequencyName = Frequency.Value.ToDisplayString();
-            var attenuatorSingleFrequency = Device.AttenuatorData?.FirstOrDefault(d => d.Name == frequencyName)?.Value as double?;
+            var attenuatorSingleFrequency = Device.AttenuatorData?.FirstOrDefault(d => d.Name == frequencyName)?.Value;
             if (attenuatorSingleFrequency == null) return;
 
             Settings[MeasurementInfo.AttenuatorSingleFrequency] = attenuatorSingleFrequency;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using BralaZo.Common;
 using BralaZo.Common.Data;
 using BralaZo.Common.Extensions;
 using BralaZo.Common.Language;
@@ -65,7 +66,7 @@ namespace BralaZo.Business.Measuring
 			{
 				case ValueType.Deviation:
 					{
-						if (Level.ToDisplayString().Equals(80.0.ToDisplayString()))
+						if (Level.ToDisplayString().Equals(GlobalVariables.LinearityCorrectionBase.ToDisplayString()))
 						{
 							return true;
 						}
@@ -116,7 +117,7 @@ namespace BralaZo.Business.Measuring
 							ChannelMeasurement.Data.Add(value);
 						}
 
-						if (Level.ToDisplayString().Equals(80.0.ToDisplayString()))
+						if (Level.ToDisplayString().Equals(GlobalVariables.LinearityCorrectionBase.ToDisplayString()))
 						{
 							// update 80 dB value
 							if (levelValue != null)
@@ -129,7 +130,7 @@ namespace BralaZo.Business.Measuring
 							// update all other values
 							if (levelValue != null)
 							{
-								foreach (var level in Controller.CurrentSetup.Linearity.Levels.Where(l => !l.ToDisplayString().Equals(80.0.ToDisplayString())))
+								foreach (var level in Controller.CurrentSetup.Linearity.Levels.Where(l => !l.ToDisplayString().Equals(GlobalVariables.LinearityCorrectionBase.ToDisplayString())))
 								{
 									var dataValue = ChannelMeasurement.Data.FirstOrDefault(d => d.Name.Equals(level.ToDisplayString()));
 									if (dataValue != null)
@@ -163,8 +164,8 @@ namespace BralaZo.Business.Measuring
 						}
 #endif
 
-						var default80 = ChannelMeasurement.Data.FirstOrDefault(d => d.Name.Equals(80.0.ToDisplayString()));
-						value.Value = default80 != null ? Calculations.CalculateDeviation(levelValue.Value, Level, default80.MeasuredValue - 80.0) : double.NaN;
+						var default80 = ChannelMeasurement.Data.FirstOrDefault(d => d.Name.Equals(GlobalVariables.LinearityCorrectionBase.ToDisplayString()));
+						value.Value = default80 != null ? Calculations.CalculateDeviation(levelValue.Value, Level, default80.MeasuredValue - GlobalVariables.LinearityCorrectionBase) : double.NaN;
 
 							}
 						}
@@ -177,7 +178,7 @@ namespace BralaZo.Business.Measuring
 						else
 						{
 							value.MeasuredValue = levelValue.Value;
-							if (Level.ToDisplayString().Equals(80.0.ToDisplayString()))
+							if (Level.ToDisplayString().Equals(GlobalVariables.LinearityCorrectionBase.ToDisplayString()))
 							{
 								value.Value = 0;
 							}

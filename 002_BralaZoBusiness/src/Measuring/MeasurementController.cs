@@ -170,15 +170,15 @@ namespace BralaZo.Business.Measuring
 			// The deviation is taken from the raw level value, and both results are stored before
 			// being published. The level event carries the whole level object, and the deviation
 			// event carries only the number.
-			var dev = CurrentMeasurement.CalculateDeviation(level.Value);
+			var deviation = CurrentMeasurement.CalculateDeviation(level.Value);
 
 			// publish sound value
 			CurrentMeasurement[MeasurementValue.SoundPressureLevel] = level.Value;
 			MeasurementValueUpdated?.Invoke(this, new ValueUpdatedEventArgs(level, MeasurementValue.SoundPressureLevel));
 
 			// publish deviation
-			CurrentMeasurement[MeasurementValue.Deviation] = dev;
-			MeasurementValueUpdated?.Invoke(this, new ValueUpdatedEventArgs(dev, MeasurementValue.Deviation));
+			CurrentMeasurement[MeasurementValue.Deviation] = deviation;
+			MeasurementValueUpdated?.Invoke(this, new ValueUpdatedEventArgs(deviation, MeasurementValue.Deviation));
 		}
 
 		private void CommunicationControllerOnSpectrumUpdated(object sender, SpectrumUpdatedEventArgs args)
@@ -230,30 +230,28 @@ namespace BralaZo.Business.Measuring
 				return;
 			}
 
-			var value = args.Values.Where(v => v.Status == SoundPressureLevelStatus.Ok).Max(v => v.Value.Value);
-
-			double? max = value;
+			double? max = args.Values.Where(v => v.Status == SoundPressureLevelStatus.Ok).Max(v => v.Value.Value);
 			// Period count so far, incremented for this period.
 			var measurements = (int)CurrentMeasurement[MeasurementValue.Measurements];
 			measurements++;
 
-			var dev = CurrentMeasurement.CalculateDeviation(max);
+			var deviation = CurrentMeasurement.CalculateDeviation(max);
 
 			// Energy average in dB: levels are turned into powers, averaged with the old mean
 			// weighted by its count, and converted back. For example, an old average of 0 dB after
 			// 1 period and a new deviation of 10 dB give 10·log10((1·1+10)/2) ≈ 7.40 dB. On the
 			// first period, the formula returns the deviation itself.
-			var ma = measurements == 1 ? dev.Value : (double)CurrentMeasurement[MeasurementValue.MovingAverage];
-			var pd = Math.Pow(10, dev.Value / 10);
-			var pmn = Math.Pow(10, ma / 10);
-			ma = 10 * Math.Log10((pmn * (measurements - 1) + pd) / measurements);
+			var movingAverage = measurements == 1 ? deviation.Value : (double)CurrentMeasurement[MeasurementValue.MovingAverage];
+			var deviationPower = Math.Pow(10, deviation.Value / 10);
+			var meanPower = Math.Pow(10, movingAverage / 10);
+			movingAverage = 10 * Math.Log10((meanPower * (measurements - 1) + deviationPower) / measurements);
 
 			CurrentMeasurement[MeasurementValue.Maximum] = max;
-			CurrentMeasurement[MeasurementValue.MovingAverage] = ma;
+			CurrentMeasurement[MeasurementValue.MovingAverage] = movingAverage;
 			CurrentMeasurement[MeasurementValue.Measurements] = measurements;
 
 			MeasurementValueUpdated?.Invoke(this, new ValueUpdatedEventArgs(max, MeasurementValue.Maximum));
-			MeasurementValueUpdated?.Invoke(this, new ValueUpdatedEventArgs(ma, MeasurementValue.MovingAverage));
+			MeasurementValueUpdated?.Invoke(this, new ValueUpdatedEventArgs(movingAverage, MeasurementValue.MovingAverage));
 			MeasurementValueUpdated?.Invoke(this, new ValueUpdatedEventArgs(measurements, MeasurementValue.Measurements));
 		}
 
