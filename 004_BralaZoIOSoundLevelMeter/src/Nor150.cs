@@ -27,10 +27,9 @@ namespace BralaZo.IO.SoundLevelMeter
     {
         private volatile TcpClient _client;
         /// <summary>
-        /// Levels recorded by the background loop, keyed by DateTime.Now.Ticks / 10000, which is
-        /// milliseconds, so a later reading within the same millisecond replaces the earlier one;
-        /// they are cleared whenever recording stops. Concurrent, as callers read and clear it
-        /// while the loop adds to it.
+        /// Levels recorded by the background loop, keyed by the time in milliseconds, so a later
+        /// reading within the same millisecond replaces the earlier one; they are cleared whenever
+        /// recording stops. Concurrent, as callers read and clear it while the loop adds to it.
         /// </summary>
         private volatile ConcurrentDictionary<long, SoundPressureLevel> _measuredValues = new ConcurrentDictionary<long, SoundPressureLevel>();
         private volatile StreamReader _reader;
@@ -171,7 +170,7 @@ namespace BralaZo.IO.SoundLevelMeter
                         {
                             SendString(command);
                             var measuredValue = ReadSoundPressureLevel();
-                            _measuredValues[DateTime.Now.Ticks / 10000] = measuredValue;
+                            _measuredValues[DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond] = measuredValue;
                             Thread.Sleep(1);
                         }
                     }
@@ -213,7 +212,7 @@ namespace BralaZo.IO.SoundLevelMeter
 
             // Keeps entries younger than the window: with seconds 3 and now 100000 ms, a key of
             // 97500 (2500 ms old) is kept and 96000 (4000 ms old) is not.
-            var timeNow = DateTime.Now.Ticks / 10000;
+            var timeNow = DateTime.Now.Ticks / TimeSpan.TicksPerMillisecond;
             return _measuredValues.Where(p => timeNow - p.Key < seconds * 1000).Select(p => p.Value).ToArray();
         }
 
@@ -261,18 +260,18 @@ namespace BralaZo.IO.SoundLevelMeter
             // Reply values are comma separated and taken in order as codes 13, 14, 15 and onward;
             // a value whose code is not among the requested frequencies is dropped.
             var currentFrequencyCode = 13;
-            var measuredValues = ReadString().Split(',')
+            return ReadString().Split(',')
                 .Select(v =>
                         {
                             var frequency = frequencies.FirstOrDefault(f => f.Code == currentFrequencyCode);
                             currentFrequencyCode++;
                             return new
                                    {
-                                       SPL = frequency,
+                                       Frequency = frequency,
                                        Value = v
                                    };
                         })
-                .Where(a => a.SPL != null)
+                .Where(a => a.Frequency != null)
                 .Select(a =>
                         {
                             // Letters and spaces are stripped before parsing with en-US rules, so
@@ -287,10 +286,9 @@ namespace BralaZo.IO.SoundLevelMeter
                                               ? new SoundPressureLevel(value, SoundPressureLevelStatus.OK)
                                               : new SoundPressureLevel(null, SoundPressureLevelStatus.Error);
 
-                            return new FrequencyValue(spl, a.SPL);
+                            return new FrequencyValue(spl, a.Frequency);
                         })
                 .ToArray();
-            return measuredValues;
         }
 
         public void SetSensitivity(double sensitivity)

@@ -114,8 +114,8 @@ namespace BralaZo.IO.SoundLevelMeter
             SendString("UH0");
 
             SendString("UR0,0");
-            var time = GetCodeForValueToFetch();
-            SendString($"UR{time},1");
+            var valueCode = GetCodeForValueToFetch();
+            SendString($"UR{valueCode},1");
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace BralaZo.IO.SoundLevelMeter
             SendString("UG");
             var count = int.Parse(ReadString());
 
-            var time = GetCodeForValueToFetch();
+            var valueCode = GetCodeForValueToFetch();
 
             // Requests the last values counted back from the stored count: with 10 stored, seconds
             // 3, Fast and option 5, this sends UO20,7,3 and reads three replies; start never goes
@@ -152,7 +152,7 @@ namespace BralaZo.IO.SoundLevelMeter
                 start = 0;
             var amount = count - start;
 
-            SendCommand($"UO{time},{start},{amount}");
+            SendCommand($"UO{valueCode},{start},{amount}");
 
             var values = new SoundPressureLevel[amount];
             for (var i = 0; i < values.Length; i++)

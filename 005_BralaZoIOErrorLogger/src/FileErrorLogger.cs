@@ -40,7 +40,7 @@ namespace BralaZo.IO.ErrorLogger
                     exception.InnerException.StackTrace);
         }
 
-        private void WriteLog(string message = null, string stackTrace = null, string message2 = null, string stackTrace2 = null)
+        private void WriteLog(string message = null, string stackTrace = null, string innerMessage = null, string innerStackTrace = null)
         {
             using (var logFile = File.AppendText(FileName))
             {
@@ -54,13 +54,13 @@ namespace BralaZo.IO.ErrorLogger
 
                 // A blank line appears unless only an inner trace exists; WriteError("x") gives
                 // header, time, message, blank line, footer.
-                if (message2 != null || stackTrace2 == null)
+                if (innerMessage != null || innerStackTrace == null)
                     logFile.WriteLine();
 
-                if (message2 != null)
-                    logFile.WriteLine(message2);
-                if (stackTrace2 != null)
-                    logFile.WriteLine(stackTrace2);
+                if (innerMessage != null)
+                    logFile.WriteLine(innerMessage);
+                if (innerStackTrace != null)
+                    logFile.WriteLine(innerStackTrace);
 
                 logFile.WriteLine("-------------------------------");
             }

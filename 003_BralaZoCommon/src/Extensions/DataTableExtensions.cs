@@ -35,19 +35,19 @@ public static class DataTableExtensions
         return tableData;
     }
 
-    public static void UpdateValueTable(this DataTable table, ValueTable correctionTable)
+    public static void UpdateValueTable(this DataTable table, ValueTable valueTable)
     {
         // Replaces the contents in place, so every holder of this ValueTable sees the edits; its
         // Comment is kept.
-        correctionTable.Name = table.TableName;
-        correctionTable.Values = new List<Value>();
+        valueTable.Name = table.TableName;
+        valueTable.Values = new List<Value>();
         foreach (DataRow row in table.Rows)
         {
             if (!double.TryParse(row[1].ToString(), out double val))
             {
                 val = 0;
             }
-            correctionTable.Values.Add(new Value { Name = row[0].ToString(), Val = val });
+            valueTable.Values.Add(new Value { Name = row[0].ToString(), Val = val });
         }
     }
 }

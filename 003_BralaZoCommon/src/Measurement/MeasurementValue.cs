@@ -168,7 +168,7 @@ public static class MeasurementInfoExtensions
             MeasurementInfo.MicrophoneCorrection => Language.Language.MeasurementSettingMicrophoneCorrection,
             MeasurementInfo.TargetLevel => Language.Language.MeasurementSettingTargetLevel,
             MeasurementInfo.Frequency => Language.Language.MeasurementSettingFrequency,
-            MeasurementInfo.Sensitvity => Language.Language.MeasurementSettingSensitivity,
+            MeasurementInfo.Sensitivity => Language.Language.MeasurementSettingSensitivity,
             MeasurementInfo.TimeConstant => Language.Language.MeasurementSettingTimeConstant,
             MeasurementInfo.SpeechDuration => Language.Language.MeasurementSettingSpeechDuration,
             _ => null
@@ -176,14 +176,14 @@ public static class MeasurementInfoExtensions
     }
 
     /// <summary>
-    /// Only Sensitvity and the two calculation flags have defaults; every other setting starts as
+    /// Only Sensitivity and the two calculation flags have defaults; every other setting starts as
     /// null.
     /// </summary>
     public static object GetDefaultValue(this MeasurementInfo info)
     {
         switch (info)
         {
-            case MeasurementInfo.Sensitvity:
+            case MeasurementInfo.Sensitivity:
                 // Boxed as a double, matching the double? unboxing in ValueToDisplayString and
                 // HaveEqualValue.
                 return 0.0;
@@ -220,7 +220,7 @@ public static class MeasurementInfoExtensions
                     // A null frequency shows "-"; 2000 Hz shows "2 kHz".
                     return (frequency?.Value).ToHertz();
                 }
-            case MeasurementInfo.Sensitvity:
+            case MeasurementInfo.Sensitivity:
                 return ((double?)value).ToDecibelString();
             case MeasurementInfo.TimeConstant:
                 // Null gives an empty string here and for SpeechDuration, not "-".
@@ -263,7 +263,7 @@ public static class MeasurementInfoExtensions
                     return (bool)value1 == (bool)value2;
                 case MeasurementInfo.CalculateActualFrequency:
                     return (bool)value1 == (bool)value2;
-                case MeasurementInfo.Sensitvity:
+                case MeasurementInfo.Sensitivity:
                     return ((double?)value1).IsEqual((double?)value2);
                 case MeasurementInfo.TimeConstant:
                     return (TimeConstant)value1 == (TimeConstant)value2;
