@@ -515,9 +515,9 @@ namespace BralaZo
         /// Returns the data grid view corresponding to the currently selected cell, or null when
         /// no cell is selected or its grid is gone.
         /// </summary>
-        private Component.ExtendedDataGridView GetCurrentDataGridView()
+        private ExtendedDataGridView GetCurrentDataGridView()
         {
-            Component.ExtendedDataGridView gridView = null;
+            ExtendedDataGridView gridView = null;
 
             switch (_selectedMeasurementCell?.Measurement)
             {
@@ -665,7 +665,7 @@ namespace BralaZo
 
             // Files with the .nas extension are treated as setups, and every other file as a
             // measurement.
-            IsSetup = Path.GetExtension(fileName) == ".nas";
+            IsSetup = Path.GetExtension(fileName) == GlobalVariables.SetupExtension;
             // Must come after InitMeasurementInfo, whose TextChanged side effects set the flag.
             IsSavingNeeded = false;
         }
@@ -759,14 +759,14 @@ namespace BralaZo
         private void btnExport_Click(object sender, EventArgs e)
         {
             // The current file name is offered as the name of the report.
-            var saveMeasurementDialog = new SaveFileDialog
+            var saveReportDialog = new SaveFileDialog
             {
                 Title = Language.ExportAsTestReport,
                 Filter = Language.FileTypeExcelWorkbook + "|*.xlsx",
                 FileName = _controller.CurrentFileName
             };
 
-            if (saveMeasurementDialog.ShowDialog(this) != DialogResult.OK)
+            if (saveReportDialog.ShowDialog(this) != DialogResult.OK)
             {
                 return;
             }
@@ -777,7 +777,7 @@ namespace BralaZo
             var templateFileName = _controller.Settings.Paths.TemplateDirectory + "\\" + _controller.CurrentSetup.TemplateFileName;
             templateFileName = Environment.ExpandEnvironmentVariables(templateFileName);
 
-            ExportToExcel(saveMeasurementDialog.FileName, templateFileName);
+            ExportToExcel(saveReportDialog.FileName, templateFileName);
         }
 
         /// <summary>
@@ -799,18 +799,18 @@ namespace BralaZo
                 return;
             }
 
-            var saveMeasurementDialog = new SaveFileDialog
+            var saveReportDialog = new SaveFileDialog
             {
                 Filter = Language.FileTypeExcelWorkbook + "|*.xlsx",
                 Title = Language.ExportAsTestReport
             };
 
-            if (saveMeasurementDialog.ShowDialog(this) != DialogResult.OK)
+            if (saveReportDialog.ShowDialog(this) != DialogResult.OK)
             {
                 return;
             }
 
-            ExportToExcel(saveMeasurementDialog.FileName, openTemplateDialog.FileName);
+            ExportToExcel(saveReportDialog.FileName, openTemplateDialog.FileName);
         }
 
         private void btnClearValues_Click(object sender, EventArgs e)
@@ -878,7 +878,7 @@ namespace BralaZo
             try
             {
                 Environment.ExpandEnvironmentVariables(
-                    @"%localappdata%\Valdevel\BralaZo\BralaZo_Manual.pdf").OpenDocument();
+                    GlobalVariables.ProgramDataFolderPath + GlobalVariables.ManualFileName).OpenDocument();
             }
             catch (Exception e)
             {
@@ -925,7 +925,7 @@ namespace BralaZo
         /// </summary>
         private void dateMeasurementDate_ValueChanged(object sender, EventArgs e)
         {
-            dateMeasurementDate.CustomFormat = System.Threading.Thread.CurrentThread.CurrentCulture.DateTimeFormat.ShortDatePattern;
+            dateMeasurementDate.CustomFormat = Thread.CurrentThread.CurrentCulture.DateTimeFormat.ShortDatePattern;
             _controller.CurrentSetup.Info.MeasurementDate = dateMeasurementDate.Value;
             IsSavingNeeded = true;
         }

@@ -226,7 +226,7 @@ namespace BralaZo
                 default: throw new ArgumentOutOfRangeException();
             }
 
-            numDuration.Value = (decimal)Settings.Speech.Duration;
+            numDuration.Value = Settings.Speech.Duration;
 
             foreach (Device device in controller.CurrentSetup.Devices)
             {
@@ -301,26 +301,25 @@ namespace BralaZo
             {
                 // A panel with a null device list is always hidden. Example: for
                 // MeasuringDevice.Nor150, the address and port panels show. The serial-port and
-                // baud-rate panels list only the enum's default value, so they show only for that
-                // device.
+                // baud-rate panels list only Nor140, so they show only for that device.
                 panel.Visible = panel.DevicesThisIsDisplayedFor != null && panel.DevicesThisIsDisplayedFor.Contains(Settings.Connection.MeasuringDevice);
             }
         }
 
         /// <summary>
-        /// Applies one filter choice to the SetupControl on every device tab.
+        /// Passes one filter choice to CheckAcNbnOpt of the SetupControl on every device tab.
         /// </summary>
         private void SetAllAcNbn(Filter type)
         {
-            foreach (var item in tabControlSetup.TabPages)
+            foreach (TabPage tabPage in tabControlSetup.TabPages)
             {
                 // The check matches the exact SetupControl type, so subclasses and the speech and
                 // linearity content are skipped.
-                foreach (var tabPage in ((TabPage) item).Controls)
+                foreach (var control in tabPage.Controls)
                 {
-                    if (tabPage.GetType() == typeof(Control.SetupControl))
+                    if (control.GetType() == typeof(Control.SetupControl))
                     {
-                        ((Control.SetupControl) tabPage).CheckAcNbnOpt(type);                        
+                        ((Control.SetupControl) control).CheckAcNbnOpt(type);                        
                     }
                 }
             }            
@@ -335,8 +334,9 @@ namespace BralaZo
             {
                 switch (keyData)
                 {
-                    // Ctrl+Shift+L sets every device to Lin, Ctrl+Shift+C to C and Ctrl+Shift+O to
-                    // Off. Returning true consumes the key so no other control handles it.
+                    // Ctrl+Shift+L ticks Lin and Ctrl+Shift+C ticks C on the AC NBN filter rows of
+                    // every device; Ctrl+Shift+O passes Off, which CheckAcNbnOpt ignores.
+                    // Returning true consumes the key so no other control handles it.
                     case Keys.L | Keys.Shift | Keys.Control:
                         SetAllAcNbn(Filter.Lin);
                         return true;
@@ -396,16 +396,16 @@ namespace BralaZo
         {
             // A null result means the folder dialog was cancelled and the text is kept. Otherwise,
             // setting the text raises TextChanged, which stores the new path in Settings.Paths.
-            string filepath = SelectFolder(txtSetupPath.Text);
-            if (filepath != null)
-                txtSetupPath.Text = filepath;
+            string folder = SelectFolder(txtSetupPath.Text);
+            if (folder != null)
+                txtSetupPath.Text = folder;
         }
 
         private void btnBrowseTemplatePath_Click(object sender, EventArgs e)
         {
-            string filepath = SelectFolder(txtTemplatePath.Text);
-            if (filepath != null)
-                txtTemplatePath.Text = filepath;
+            string folder = SelectFolder(txtTemplatePath.Text);
+            if (folder != null)
+                txtTemplatePath.Text = folder;
         }
 
         private string SelectFolder(string initialFolder)
@@ -751,7 +751,7 @@ namespace BralaZo
             panelSerialPort.Controls.Add(lblSerialPort);
             panelSerialPort.Controls.Add(boxSerialPort);
             panelSerialPort.Controls.Add(btnRefreshSerialPorts);
-            panelSerialPort.DevicesThisIsDisplayedFor = new MeasuringDevice[1];
+            panelSerialPort.DevicesThisIsDisplayedFor = new MeasuringDevice[] { MeasuringDevice.Nor140 };
             panelSerialPort.Location = new System.Drawing.Point(3, 36);
             panelSerialPort.Name = "panelSerialPort";
             panelSerialPort.Size = new System.Drawing.Size(247, 27);
@@ -794,7 +794,7 @@ namespace BralaZo
             panelBaudRate.AutoSize = true;
             panelBaudRate.Controls.Add(lblBaudrate);
             panelBaudRate.Controls.Add(boxBaudrate);
-            panelBaudRate.DevicesThisIsDisplayedFor = new MeasuringDevice[1];
+            panelBaudRate.DevicesThisIsDisplayedFor = new MeasuringDevice[] { MeasuringDevice.Nor140 };
             panelBaudRate.Location = new System.Drawing.Point(3, 69);
             panelBaudRate.Name = "panelBaudRate";
             panelBaudRate.Size = new System.Drawing.Size(220, 27);
