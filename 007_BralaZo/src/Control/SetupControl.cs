@@ -117,11 +117,10 @@ namespace BralaZo.Control
 
       // Each tone is matched to settings entries whose For equals its Name; if several match, only
       // the first is used.
-      foreach (ToneMeasurement toneMeasurement in (List<ToneMeasurement>) device.ToneMeasurements)
+      foreach (ToneMeasurement toneMeasurement in device.ToneMeasurements)
       {
-        var correctionTableSelection = this._deviceSettings.CorrectionTables.FirstOrDefault<CorrectionTableSelection>(
-          (Func<CorrectionTableSelection, bool>) (t => t.For == toneMeasurement.Name));
-        var filter = this._deviceSettings.Filters.FirstOrDefault<FilterSelection>((Func<FilterSelection, bool>) (t => t.For == toneMeasurement.Name));
+        var correctionTableSelection = this._deviceSettings.CorrectionTables.FirstOrDefault(t => t.For == toneMeasurement.Name);
+        var filter = this._deviceSettings.Filters.FirstOrDefault(t => t.For == toneMeasurement.Name);
         // Missing entries are created and added here, so opening the panel changes the settings
         // even without user input, and the First lookups in the handlers find an entry for every
         // tone.
@@ -143,26 +142,26 @@ namespace BralaZo.Control
           };
           this._deviceSettings.Filters.Add(filter);
         }
-        var control1 = new SetupCorrectionTableControl(toneMeasurement, correctionTableSelection.Name, correctionTables)
+        var correctionTableControl = new SetupCorrectionTableControl(toneMeasurement, correctionTableSelection.Name, correctionTables)
         {
           Dock = DockStyle.Fill
         };
-        var control2 = new SetupFilterControl(toneMeasurement, filter)
+        var filterControl = new SetupFilterControl(toneMeasurement, filter)
         {
           Dock = DockStyle.Fill
         };
-        control1.SelectedCorrectionTableChanged += this.OnSelectedCorrectionTableChanged;
-        control2.SelectedFilterChanged += this.OnSelectedFilterChanged;
+        correctionTableControl.SelectedCorrectionTableChanged += this.OnSelectedCorrectionTableChanged;
+        filterControl.SelectedFilterChanged += this.OnSelectedFilterChanged;
         this.tableCorrectionTable.RowCount++;
         this.tableCorrectionTable.RowStyles.Add(new RowStyle(SizeType.AutoSize));
-        this.tableCorrectionTable.Controls.Add(control1);
-        this.tableCorrectionTable.SetRow(control1, this.tableCorrectionTable.RowCount - 1);
+        this.tableCorrectionTable.Controls.Add(correctionTableControl);
+        this.tableCorrectionTable.SetRow(correctionTableControl, this.tableCorrectionTable.RowCount - 1);
         // Row 0 holds the header panel with the filter column labels, so the first tone's filter
         // row lands in row 1.
         this.tableFilter.RowCount++;
         this.tableFilter.RowStyles.Add(new RowStyle(SizeType.AutoSize));
-        this.tableFilter.Controls.Add(control2);
-        this.tableFilter.SetRow(control2, this.tableFilter.RowCount - 1);
+        this.tableFilter.Controls.Add(filterControl);
+        this.tableFilter.SetRow(filterControl, this.tableFilter.RowCount - 1);
       }
     }
 
@@ -182,8 +181,7 @@ namespace BralaZo.Control
             if (control.ToneMeasurement == null)
               control.UpdateCorrectionTables(this._deviceSettings.MicrophoneCorrectionTable, tables);
             else
-              control.UpdateCorrectionTables(this._deviceSettings.CorrectionTables.FirstOrDefault<CorrectionTableSelection>(
-                (Func<CorrectionTableSelection, bool>) (t => t.For == control.ToneMeasurement.Name))?.Name, tables);
+              control.UpdateCorrectionTables(this._deviceSettings.CorrectionTables.FirstOrDefault(t => t.For == control.ToneMeasurement.Name)?.Name, tables);
           }
           break;
         case TableType.UserDefinedHearingLevel:
@@ -194,7 +192,7 @@ namespace BralaZo.Control
           this.boxHearingLevelTable.SelectValueTableByName(this._deviceSettings.HearingLevel.HearingLevelTable);
           break;
         default:
-          throw new ArgumentOutOfRangeException(nameof (type), (object) type, (string) null);
+          throw new ArgumentOutOfRangeException(nameof(type), type, null);
       }
     }
 
@@ -213,8 +211,7 @@ namespace BralaZo.Control
       {
         // First rather than FirstOrDefault relies on the constructor having created an entry for
         // every tone.
-        var correctionTableSelection = this._deviceSettings.CorrectionTables.First<CorrectionTableSelection>(
-          (Func<CorrectionTableSelection, bool>) (t => t.For == setupCorrectionTableControl.ToneMeasurement.Name));
+        var correctionTableSelection = this._deviceSettings.CorrectionTables.First(t => t.For == setupCorrectionTableControl.ToneMeasurement.Name);
         correctionTableSelection.Name = setupCorrectionTableControl.SelectedCorrectionTable?.Name;
       }
     }
@@ -223,7 +220,7 @@ namespace BralaZo.Control
     {
       var setupFilterControl = (SetupFilterControl) sender;
       // First relies on the constructor having added a FilterSelection for every tone measurement.
-      this._deviceSettings.Filters.First<FilterSelection>((Func<FilterSelection, bool>) (f => f.For == setupFilterControl.ToneMeasurement.Name)).Filter = 
+      this._deviceSettings.Filters.First(f => f.For == setupFilterControl.ToneMeasurement.Name).Filter = 
         setupFilterControl.SelectedFilter;
     }
 
@@ -254,26 +251,26 @@ namespace BralaZo.Control
     /// </summary>
     public void CheckAcNbnOpt(Common.Settings.Filter type)
     {
-      foreach (var t in tableFilter.Controls)
+      foreach (var control in tableFilter.Controls)
       {
         // The exact type check skips the header panel in row 0, and it would also skip any
         // subclass of SetupFilterControl.
-        if (t.GetType() == typeof(SetupFilterControl))
+        if (control.GetType() == typeof(SetupFilterControl))
         {
-          var suFiCtr = (SetupFilterControl) t;
-          if (suFiCtr.ToneMeasurement.Name.Contains("AC NBN"))
+          var filterControl = (SetupFilterControl) control;
+          if (filterControl.ToneMeasurement.Name.Contains("AC NBN"))
           {
             if (type == Common.Settings.Filter.Third)
             {
-              suFiCtr.CheckOptThird(true);
+              filterControl.CheckOptThird(true);
             }
             else if (type == Common.Settings.Filter.Lin)
             {
-              suFiCtr.CheckOptLin(true);
+              filterControl.CheckOptLin(true);
             }
             else if (type == Common.Settings.Filter.C)
             {
-              suFiCtr.CheckOptC(true);
+              filterControl.CheckOptC(true);
             }
           }
         }
