@@ -1277,7 +1277,7 @@ namespace BralaZo
                         var frequencyDataGridView = currentDataGridView as FrequencyDataGridView;
                         if (frequencyDataGridView != null)
                         {
-                            frequencyDataGridView.SelectPreviousMeasurement();
+                            frequencyDataGridView.SelectPreviousChannelMeasurement();
                             break;
                         }
                         var additionalGridView = currentDataGridView as AdditionalMeasurementsDataGridView;

@@ -20,14 +20,11 @@ namespace BralaZo.Component
 {
     public class AdditionalMeasurementsDataGridView : ExtendedDataGridView
     {
-
-        // Methods
-
         public AdditionalMeasurementsDataGridView(IBralaZoController controller) : base(controller)
         {
             // Row index 3 is the first data row; rows 0 to 2 hold the device, tone and channel
             // names.
-            FirstStrippedRow = 3;
+            FirstStripedRow = 3;
         }
 
         protected override void GenerateTable(AudiometerCalibration setup)
@@ -45,17 +42,17 @@ namespace BralaZo.Component
             foreach (Device device in setup.Devices)
                 AddDeviceColumns(device, setup.AdditionalMeasurements);
 
-            // TempCell now holds the last linked cell; joining it to FirstCell makes the chain a
-            // ring, so navigation wraps from the last cell to the first. If no deviation cell was
-            // created, TempCell is null and no ring is formed.
-            if (TempCell != null)
+            // Joining LastLinkedCell to FirstCell makes the chain a ring, so navigation wraps from
+            // the last cell to the first. If no deviation cell was created, LastLinkedCell is null
+            // and no ring is formed.
+            if (LastLinkedCell != null)
             {
-                TempCell.NextCell = FirstCell;
-                FirstCell.PreviousCell = TempCell;
+                LastLinkedCell.NextCell = FirstCell;
+                FirstCell.PreviousCell = LastLinkedCell;
             }
             // Reset so that a later build does not link its first cell onto this table's last
             // cell.
-            TempCell = null;
+            LastLinkedCell = null;
         }
 
         /// <summary>
@@ -196,16 +193,16 @@ namespace BralaZo.Component
         private void FillDeviationCells(int columnIndex, Device device, ToneMeasurement toneMeasurement, ChannelMeasurement channelMeasurement, List<ExtraMeasurement> extra)
         {
             int i = 0;
-            foreach (var extrameasurement in extra)
+            foreach (var extraMeasurement in extra)
             {
                 DeviationCell deviationCell = null;
-                if (extrameasurement.ActiveToneMeasurements.Contains(device.Name + "_" + toneMeasurement.Name))
+                if (extraMeasurement.ActiveToneMeasurements.Contains(device.Name + "_" + toneMeasurement.Name))
                 {
                     AdditionalMeasurementBase measurement;
-                    if (extrameasurement.Type == ExtraMeasurementType.Record)
-                        measurement = new AdditionalRecordMeasurement(Controller, device, toneMeasurement, channelMeasurement, extrameasurement);
+                    if (extraMeasurement.Type == ExtraMeasurementType.Record)
+                        measurement = new AdditionalRecordMeasurement(Controller, device, toneMeasurement, channelMeasurement, extraMeasurement);
                     else
-                        measurement = new AdditionalMeasurement(Controller, device, toneMeasurement, channelMeasurement, extrameasurement);
+                        measurement = new AdditionalMeasurement(Controller, device, toneMeasurement, channelMeasurement, extraMeasurement);
 
                     deviationCell = new DeviationCell(measurement)
                     {
@@ -217,9 +214,9 @@ namespace BralaZo.Component
                     DisabledCells.Add(new CellRange(columnIndex, 3 + i, columnIndex, 3 + i));
                 }
 
-                // The first created cell becomes FirstCell, and each later one is linked both ways
-                // to TempCell, so the chain follows creation order: down the rows of a column,
-                // then on to the next column.
+                // The first created cell becomes FirstCell, and each later one is linked both
+                // ways to LastLinkedCell, so the chain follows creation order: down the rows of a
+                // column, then on to the next column.
                 if (deviationCell != null)
                 {
                     Table.Rows[3 + i][columnIndex] = deviationCell;
@@ -227,12 +224,12 @@ namespace BralaZo.Component
                     //connect cells
                     if (FirstCell == null)
                         FirstCell = deviationCell;
-                    if (TempCell != null)
+                    if (LastLinkedCell != null)
                     {
-                        TempCell.NextCell = deviationCell;
-                        deviationCell.PreviousCell = TempCell;
+                        LastLinkedCell.NextCell = deviationCell;
+                        deviationCell.PreviousCell = LastLinkedCell;
                     }
-                    TempCell = deviationCell;
+                    LastLinkedCell = deviationCell;
                 }
 
                 i++;
@@ -248,18 +245,18 @@ namespace BralaZo.Component
         /// </summary>
         public void SelectNextChannelMeasurement()
         {
-            var currentMeasurement = SelectedCell;
+            var currentCell = SelectedCell;
             AdditionalMeasurementBase currentValue;
             AdditionalMeasurementBase nextValue;
             do
             {
-                currentValue = (AdditionalMeasurementBase)currentMeasurement.Measurement;
-                currentMeasurement = currentMeasurement.NextCell;
-                nextValue = (AdditionalMeasurementBase)currentMeasurement.Measurement;
-            } while (currentValue.ChannelMeasurement == nextValue.ChannelMeasurement && currentMeasurement != SelectedCell);
+                currentValue = (AdditionalMeasurementBase)currentCell.Measurement;
+                currentCell = currentCell.NextCell;
+                nextValue = (AdditionalMeasurementBase)currentCell.Measurement;
+            } while (currentValue.ChannelMeasurement == nextValue.ChannelMeasurement && currentCell != SelectedCell);
 
             //select value cell by default
-            SelectedCell = currentMeasurement;
+            SelectedCell = currentCell;
         }
 
         /// <summary>
@@ -271,24 +268,24 @@ namespace BralaZo.Component
         /// </summary>
         public void SelectPreviousChannelMeasurement()
         {
-            var currentMeasurement = SelectedCell;
+            var currentCell = SelectedCell;
             AdditionalMeasurementBase currentValue;
             AdditionalMeasurementBase nextValue;
-            int i = 0;
+            int channelChanges = 0;
 
             do
             {
-                currentValue = (AdditionalMeasurementBase)currentMeasurement.Measurement;
-                currentMeasurement = currentMeasurement.PreviousCell;
-                nextValue = (AdditionalMeasurementBase)currentMeasurement.Measurement;
+                currentValue = (AdditionalMeasurementBase)currentCell.Measurement;
+                currentCell = currentCell.PreviousCell;
+                nextValue = (AdditionalMeasurementBase)currentCell.Measurement;
 
                 if (currentValue.ChannelMeasurement != nextValue.ChannelMeasurement)
-                    i++;
+                    channelChanges++;
 
-            } while ((currentValue.ChannelMeasurement == nextValue.ChannelMeasurement || i < 2) && currentMeasurement != SelectedCell);
+            } while ((currentValue.ChannelMeasurement == nextValue.ChannelMeasurement || channelChanges < 2) && currentCell != SelectedCell);
 
             //select value cell by default
-            SelectedCell = currentMeasurement.NextCell;
+            SelectedCell = currentCell.NextCell;
         }
 
         protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)

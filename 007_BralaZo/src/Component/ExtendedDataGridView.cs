@@ -470,12 +470,12 @@ namespace BralaZo.Component
 
         [Browsable(false)]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-        public bool AutoGenerateColumns => true;
+        public new bool AutoGenerateColumns => true;
 
         /// <summary>
         /// First row index from which odd rows get OddRowColor; rows above it are never striped.
         /// </summary>
-        protected int FirstStrippedRow { get; set; }
+        protected int FirstStripedRow { get; set; }
         
         public float BoldBorderStrokeWidth { get; set; }
         public List<CellRange> ConnectedCells { get; }
@@ -487,7 +487,7 @@ namespace BralaZo.Component
         /// it in that case.
         /// </summary>
         protected MeasurementCell FirstCell { get; set; }
-        protected MeasurementCell TempCell { get; set; }
+        protected MeasurementCell LastLinkedCell { get; set; }
         protected IBralaZoController Controller { get; }
 
         public event EventHandler<SelectedMeasurementCellChangedEventArgs> SelectedMeasurementCellChanged;
@@ -521,7 +521,7 @@ namespace BralaZo.Component
             ConnectedCells.Clear();
             DisabledCells.Clear();
             SelectedCell = null;
-            TempCell = null;
+            LastLinkedCell = null;
             FirstCell = null;
         }
 
@@ -585,7 +585,7 @@ namespace BralaZo.Component
             BaseCell baseCell = this[e.ColumnIndex, e.RowIndex].Value as BaseCell;
 
             // Colour priority is disabled, then selected, then invalid (fixed light red), then
-            // striped, then the style's own colour; with FirstStrippedRow 2, rows 3 and 5 are
+            // striped, then the style's own colour; with FirstStripedRow 2, rows 3 and 5 are
             // striped and row 1 is not.
             Color backColor = DisabledCells.Any(c => c.IsInRange(cell))
                 ? DisabledCellColor
@@ -593,7 +593,7 @@ namespace BralaZo.Component
                     ? DefaultCellStyle.SelectionBackColor
                     : baseCell != null && !baseCell.IsCellValid()
                         ? Color.FromArgb(255, 230, 230)
-                        : e.RowIndex >= FirstStrippedRow && e.RowIndex % 2 == 1
+                        : e.RowIndex >= FirstStripedRow && e.RowIndex % 2 == 1
                             ? OddRowColor
                             : e.CellStyle.BackColor;
 

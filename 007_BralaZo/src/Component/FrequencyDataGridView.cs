@@ -35,7 +35,7 @@ namespace BralaZo.Component
         public FrequencyDataGridView(IBralaZoController controller) : base(controller)
         {
             // Row index 3 is the first frequency row below the three header rows.
-            FirstStrippedRow = 3;
+            FirstStripedRow = 3;
         }
 
         protected override void GenerateTable(AudiometerCalibration setup)
@@ -68,17 +68,17 @@ namespace BralaZo.Component
             // Only deviation cells are in the ring; distortion cells are linked only from their
             // neighbouring deviation cells and are not part of the ring. The last one points on to
             // the first cell, as the others point on to the next row.
-            if (TempCell != null)
+            if (LastLinkedCell != null)
             {
-                TempCell.NextCell = FirstCell;
-                FirstCell.PreviousCell = TempCell;
-                if (TempCell is DeviationCell cell && cell.DistortionCell != null)
+                LastLinkedCell.NextCell = FirstCell;
+                FirstCell.PreviousCell = LastLinkedCell;
+                if (LastLinkedCell is DeviationCell cell && cell.DistortionCell != null)
                 {
                     cell.DistortionCell.NextCell = FirstCell;
-                    cell.DistortionCell.PreviousCell = TempCell;
+                    cell.DistortionCell.PreviousCell = LastLinkedCell;
                 }
             }
-            TempCell = null;
+            LastLinkedCell = null;
         }
 
         /// <summary>
@@ -272,17 +272,17 @@ namespace BralaZo.Component
                     // The previous deviation cell's distortion cell is pointed forward to the new
                     // deviation cell and back to its own deviation cell, so stepping from a
                     // distortion cell always lands on a deviation cell.
-                    if (TempCell != null)
+                    if (LastLinkedCell != null)
                     {
-                        TempCell.NextCell = deviationCell;
-                        deviationCell.PreviousCell = TempCell;
-                        if (TempCell is DeviationCell cell && cell.DistortionCell != null)
+                        LastLinkedCell.NextCell = deviationCell;
+                        deviationCell.PreviousCell = LastLinkedCell;
+                        if (LastLinkedCell is DeviationCell cell && cell.DistortionCell != null)
                         {
                             cell.DistortionCell.NextCell = deviationCell;
-                            cell.DistortionCell.PreviousCell = TempCell;
+                            cell.DistortionCell.PreviousCell = LastLinkedCell;
                         }
                     }
-                    TempCell = deviationCell;
+                    LastLinkedCell = deviationCell;
                 }
 
                 i++;
@@ -329,19 +329,19 @@ namespace BralaZo.Component
         public void SelectNextChannelMeasurement()
         {
             var start = SelectedCell is DistortionCell ? SelectedCell.PreviousCell : SelectedCell;
-            var currentMeasurement = start;
+            var currentCell = start;
             FrequencyMeasurement currentValue;
             FrequencyMeasurement nextValue;
             
             do
             {
-                currentValue = (FrequencyMeasurement)currentMeasurement.Measurement;
-                currentMeasurement = currentMeasurement.NextCell;
-                nextValue = (FrequencyMeasurement)currentMeasurement.Measurement;
-            } while (currentValue.ChannelMeasurement == nextValue.ChannelMeasurement && currentMeasurement != start);
+                currentValue = (FrequencyMeasurement)currentCell.Measurement;
+                currentCell = currentCell.NextCell;
+                nextValue = (FrequencyMeasurement)currentCell.Measurement;
+            } while (currentValue.ChannelMeasurement == nextValue.ChannelMeasurement && currentCell != start);
 
             //select value cell by default
-            SelectedCell = currentMeasurement;
+            SelectedCell = currentCell;
         }
 
         /// <summary>
@@ -351,27 +351,27 @@ namespace BralaZo.Component
         /// distortion cell starts at its deviation cell. With a single column the walk ends back at
         /// that start cell and selects its NextCell.
         /// </summary>
-        public void SelectPreviousMeasurement()
+        public void SelectPreviousChannelMeasurement()
         {
             var start = SelectedCell is DistortionCell ? SelectedCell.PreviousCell : SelectedCell;
-            var currentMeasurement = start;
+            var currentCell = start;
             FrequencyMeasurement currentValue;
             FrequencyMeasurement nextValue;
-            int i = 0;
+            int channelChanges = 0;
 
             do
             {
-                currentValue = (FrequencyMeasurement)currentMeasurement.Measurement;
-                currentMeasurement = currentMeasurement.PreviousCell;
-                nextValue = (FrequencyMeasurement)currentMeasurement.Measurement;
+                currentValue = (FrequencyMeasurement)currentCell.Measurement;
+                currentCell = currentCell.PreviousCell;
+                nextValue = (FrequencyMeasurement)currentCell.Measurement;
 
                 if (currentValue.ChannelMeasurement != nextValue.ChannelMeasurement)
-                    i++;
+                    channelChanges++;
 
-            } while ((currentValue.ChannelMeasurement == nextValue.ChannelMeasurement || i < 2) && currentMeasurement != start);
+            } while ((currentValue.ChannelMeasurement == nextValue.ChannelMeasurement || channelChanges < 2) && currentCell != start);
 
             //select value cell by default
-            SelectedCell = currentMeasurement.NextCell;
+            SelectedCell = currentCell.NextCell;
         }
 
     }

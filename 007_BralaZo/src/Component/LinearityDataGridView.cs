@@ -15,9 +15,6 @@ namespace BralaZo.Component
 {
     public class LinearityDataGridView : ExtendedDataGridView
     {
-
-        // Methods
-
         public LinearityDataGridView(IBralaZoController controller) : base(controller)
         {
         }
@@ -61,12 +58,12 @@ namespace BralaZo.Component
 
             // Closing the chain lets navigation wrap from the last cell of the last row to the
             // first cell of the first row.
-            if (TempCell != null)
+            if (LastLinkedCell != null)
             {
-                TempCell.NextCell = FirstCell;
-                FirstCell.PreviousCell = TempCell;
+                LastLinkedCell.NextCell = FirstCell;
+                FirstCell.PreviousCell = LastLinkedCell;
             }
-            TempCell = null;
+            LastLinkedCell = null;
 
             BoldBorderedCells.Add(new CellRange(1, 0, Table.Columns.Count - 1, 0));
             BoldBorderedCells.Add(new CellRange(1, 1, Table.Columns.Count - 1, Table.Rows.Count - 1));
@@ -95,12 +92,12 @@ namespace BralaZo.Component
                 if (FirstCell == null)
                     FirstCell = deviationCell;
 
-                if (TempCell != null)
+                if (LastLinkedCell != null)
                 {
-                    TempCell.NextCell = deviationCell;
-                    deviationCell.PreviousCell = TempCell;
+                    LastLinkedCell.NextCell = deviationCell;
+                    deviationCell.PreviousCell = LastLinkedCell;
                 }
-                TempCell = deviationCell;
+                LastLinkedCell = deviationCell;
 
                 columnIndex++;
             }

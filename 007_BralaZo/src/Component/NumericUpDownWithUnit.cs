@@ -37,19 +37,19 @@ namespace BralaZo.Component
 
         protected override void UpdateEditText()
         {
-            string thinSpace = ThinSpace;
+            string separator = ThinSpace;
 
             // Degree, minute and second symbols attach directly, giving 45° with no space.
             if (new List<string> { "°", "'", "\"" }.Contains(Unit))
             {
-                thinSpace = "";
+                separator = "";
             }
 
             // With DecimalPlaces 2, a value of 2.5 shows as 2.50 when ForceDecimals is set and as
             // 2.5 otherwise.
             Text = ForceDecimals
-                ? string.Format($"{{0:F{DecimalPlaces}}}{{1}}{{2}}", Decimal.Round(Value, DecimalPlaces), thinSpace, Unit)
-                : $"{Decimal.Round(Value, DecimalPlaces)}{thinSpace}{Unit}";
+                ? string.Format($"{{0:F{DecimalPlaces}}}{{1}}{{2}}", Decimal.Round(Value, DecimalPlaces), separator, Unit)
+                : $"{Decimal.Round(Value, DecimalPlaces)}{separator}{Unit}";
         }
 
         protected override void ValidateEditText()

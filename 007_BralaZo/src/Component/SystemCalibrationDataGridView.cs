@@ -13,9 +13,6 @@ namespace BralaZo.Component
 {
     public class SystemCalibrationDataGridView : ExtendedDataGridView
     {
-
-        // Methods
-
         public SystemCalibrationDataGridView(IBralaZoController controller) : base(controller)
         {
         }
@@ -54,24 +51,24 @@ namespace BralaZo.Component
                     //connect cells
                     if (FirstCell == null)
                         FirstCell = deviceCell;
-                    if (TempCell != null)
+                    if (LastLinkedCell != null)
                     {
-                        TempCell.NextCell = deviceCell;
-                        deviceCell.PreviousCell = TempCell;
+                        LastLinkedCell.NextCell = deviceCell;
+                        deviceCell.PreviousCell = LastLinkedCell;
                     }
 
-                    TempCell = deviceCell;
+                    LastLinkedCell = deviceCell;
                 }
             }
 
             // Closing the chain lets navigation wrap from the last device to the first; with no
-            // calibrated device, TempCell is null and no ring is formed.
-            if (TempCell != null)
+            // calibrated device, LastLinkedCell is null and no ring is formed.
+            if (LastLinkedCell != null)
             {
-                TempCell.NextCell = FirstCell;
-                FirstCell.PreviousCell = TempCell;
+                LastLinkedCell.NextCell = FirstCell;
+                FirstCell.PreviousCell = LastLinkedCell;
             }
-            TempCell = null;
+            LastLinkedCell = null;
 
             // Bold borders frame the header row and the value row from column 1 to the last
             // column, and the label column separately.
@@ -89,17 +86,17 @@ namespace BralaZo.Component
         {
             SystemCalibrationMeasurement currentValue;
             SystemCalibrationMeasurement nextValue;
-            MeasurementCell currentMeasurement = SelectedCell;
+            MeasurementCell currentCell = SelectedCell;
 
             do
             {
-                currentValue = (SystemCalibrationMeasurement)currentMeasurement.Measurement;
-                currentMeasurement = currentMeasurement.NextCell;
-                nextValue = (SystemCalibrationMeasurement)currentMeasurement.Measurement;
-            } while (currentValue.Device == nextValue.Device && currentMeasurement != SelectedCell);
+                currentValue = (SystemCalibrationMeasurement)currentCell.Measurement;
+                currentCell = currentCell.NextCell;
+                nextValue = (SystemCalibrationMeasurement)currentCell.Measurement;
+            } while (currentValue.Device == nextValue.Device && currentCell != SelectedCell);
 
             //select value cell by default
-            SelectedCell = currentMeasurement;
+            SelectedCell = currentCell;
         }
 
         /// <summary>
@@ -110,17 +107,17 @@ namespace BralaZo.Component
         {
             SystemCalibrationMeasurement currentValue;
             SystemCalibrationMeasurement nextValue;
-            MeasurementCell currentMeasurement = SelectedCell;
+            MeasurementCell currentCell = SelectedCell;
 
             do
             {
-                currentValue = (SystemCalibrationMeasurement)currentMeasurement.Measurement;
-                currentMeasurement = currentMeasurement.PreviousCell;
-                nextValue = (SystemCalibrationMeasurement)currentMeasurement.Measurement;
-            } while (currentValue.Device == nextValue.Device && currentMeasurement != SelectedCell);
+                currentValue = (SystemCalibrationMeasurement)currentCell.Measurement;
+                currentCell = currentCell.PreviousCell;
+                nextValue = (SystemCalibrationMeasurement)currentCell.Measurement;
+            } while (currentValue.Device == nextValue.Device && currentCell != SelectedCell);
 
             //select value cell by default
-            SelectedCell = currentMeasurement;
+            SelectedCell = currentCell;
         }
 
         protected override void OnCellBeginEdit(DataGridViewCellCancelEventArgs e)

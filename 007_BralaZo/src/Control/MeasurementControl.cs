@@ -90,8 +90,8 @@ namespace BralaZo.Control
             {
                 // The flag is read at click time, so one button toggles between start and stop.
                 // Clicking does not flip it; the host must call SetStatus.
-                var senderInvocation = _isStarted ? StopMeasurementClick : StartMeasurementClick;
-                senderInvocation?.Invoke(this, System.EventArgs.Empty);
+                var clickEvent = _isStarted ? StopMeasurementClick : StartMeasurementClick;
+                clickEvent?.Invoke(this, System.EventArgs.Empty);
             };
             btnFetch.Click += (sender, args) => FetchClick?.Invoke(this, System.EventArgs.Empty);
             btnAccept.Click += (sender, args) => AcceptClick?.Invoke(this, System.EventArgs.Empty);
