@@ -300,7 +300,7 @@ namespace BralaZo.Tests
                         catch (ThreadAbortException)
                         {
                             Thread.ResetAbort();
-                            Assert.True(false, key + " in " + Selected());
+                            Assert.Fail(key + " in " + Selected());
                         }
                     }
                     foreach (var grid in new[] { "_gridFrequency", "_gridAdditional", "_gridSystemCalibration" })
