@@ -3,7 +3,7 @@
 # from the shipped defaults on first start, and gives it a virtual display when none is set.
 set -euo pipefail
 cd "$(dirname "$0")"
-bin=007_BralaZo/bin/Release/net48
+bin=BralaZo/bin/Release/net48
 [ -f "$bin/BralaZo.exe" ] || dotnet build BralaZo.sln -c Release
 export localappdata="${localappdata:-${XDG_DATA_HOME:-$HOME/.local/share}}"
 data="$localappdata/Valdevel/BralaZo"
