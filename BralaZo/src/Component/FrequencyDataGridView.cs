@@ -69,16 +69,24 @@ namespace BralaZo.Component
             // neighbouring deviation cells and are not part of the ring. The last one points on to
             // the first cell, as the others point on to the next row.
             if (LastLinkedCell != null)
-            {
-                LastLinkedCell.NextCell = FirstCell;
-                FirstCell.PreviousCell = LastLinkedCell;
-                if (LastLinkedCell is DeviationCell cell && cell.DistortionCell != null)
-                {
-                    cell.DistortionCell.NextCell = FirstCell;
-                    cell.DistortionCell.PreviousCell = LastLinkedCell;
-                }
-            }
+                LinkAfterLastCell(FirstCell);
             LastLinkedCell = null;
+        }
+
+        /// <summary>
+        /// Links the cell after LastLinkedCell both ways. LastLinkedCell's distortion cell is
+        /// pointed forward to the cell and back to its own deviation cell, so stepping from a
+        /// distortion cell always lands on a deviation cell.
+        /// </summary>
+        private void LinkAfterLastCell(MeasurementCell next)
+        {
+            LastLinkedCell.NextCell = next;
+            next.PreviousCell = LastLinkedCell;
+            if (LastLinkedCell is DeviationCell cell && cell.DistortionCell != null)
+            {
+                cell.DistortionCell.NextCell = next;
+                cell.DistortionCell.PreviousCell = LastLinkedCell;
+            }
         }
 
         /// <summary>
@@ -269,19 +277,8 @@ namespace BralaZo.Component
                     //connect cells
                     if (FirstCell == null)
                         FirstCell = deviationCell;
-                    // The previous deviation cell's distortion cell is pointed forward to the new
-                    // deviation cell and back to its own deviation cell, so stepping from a
-                    // distortion cell always lands on a deviation cell.
                     if (LastLinkedCell != null)
-                    {
-                        LastLinkedCell.NextCell = deviationCell;
-                        deviationCell.PreviousCell = LastLinkedCell;
-                        if (LastLinkedCell is DeviationCell cell && cell.DistortionCell != null)
-                        {
-                            cell.DistortionCell.NextCell = deviationCell;
-                            cell.DistortionCell.PreviousCell = LastLinkedCell;
-                        }
-                    }
+                        LinkAfterLastCell(deviationCell);
                     LastLinkedCell = deviationCell;
                 }
 
