@@ -364,9 +364,7 @@ namespace BralaZo
             // Clears and disposes the old captions and grids, and removes every row style except
             // the first, so AddDataTable starts again from a single row. With RowCount 5, the loop
             // removes four styles, each at index 1.
-            var oldControls = tablePanelData.Controls.Cast<System.Windows.Forms.Control>().ToList();
-            tablePanelData.Controls.Clear();
-            oldControls.ForEach(c => c.Dispose());
+            tablePanelData.ClearAndDisposeControls();
             for (var i = 1; i < tablePanelData.RowCount; i++)
             {
                 tablePanelData.RowStyles.RemoveAt(1);

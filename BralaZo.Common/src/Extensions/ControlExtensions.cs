@@ -1,6 +1,6 @@
 /*
- * Pauses and resumes repainting of a Windows Forms control through the Win32 redraw message, and
- * lists every nested child control.
+ * Pauses and resumes repainting of a Windows Forms control through the Win32 redraw message,
+ * lists every nested child control, and removes child controls with their resources.
  */
 using System;
 using System.Collections.Generic;
@@ -36,5 +36,15 @@ public static class ControlExtensions
     {
         // All direct children come first, then the descendants of each child in turn.
         return control.Controls.Cast<Control>().Concat(control.Controls.Cast<Control>().SelectMany(c => c.GetAllControls()));
+    }
+
+    /// <summary>
+    /// Removes every child control and disposes it, which Controls.Clear alone does not.
+    /// </summary>
+    public static void ClearAndDisposeControls(this Control control)
+    {
+        var children = control.Controls.Cast<Control>().ToList();
+        control.Controls.Clear();
+        children.ForEach(c => c.Dispose());
     }
 }

@@ -286,9 +286,7 @@ namespace BralaZo.Control
 
         private void ClearValues()
         {
-            var labels = tableValues.Controls.OfType<Label>().ToList();
-            tableValues.Controls.Clear();
-            labels.ForEach(l => l.Dispose());
+            tableValues.ClearAndDisposeControls();
             // Back to the single designer row and its style, so that AddValue starts placing rows
             // at index 1 again.
             tableValues.RowCount = 1;
@@ -297,9 +295,7 @@ namespace BralaZo.Control
 
         private void ClearInfo()
         {
-            var labels = tableInfo.Controls.OfType<Label>().ToList();
-            tableInfo.Controls.Clear();
-            labels.ForEach(l => l.Dispose());
+            tableInfo.ClearAndDisposeControls();
             tableInfo.RowCount = 1;
             while (tableInfo.RowStyles.Count > 1) tableInfo.RowStyles.RemoveAt(1);
         }
