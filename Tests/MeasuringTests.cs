@@ -16,7 +16,6 @@ using BralaZo.Common.Measurement;
 using BralaZo.Common.Settings;
 using BralaZo.Component;
 using BralaZo.Control;
-using BralaZo.IO.Serialization;
 using Xunit;
 using Cell = BralaZo.Component.ExtendedDataGridView.MeasurementCell;
 using ValueType = BralaZo.Business.Measuring.ValueType;
@@ -200,9 +199,7 @@ namespace BralaZo.Tests
                         "Linearity report: Left - 90.0 dB");
                 }
 
-                var saved = new JsonFile(typeof(AudiometerCalibration));
-                saved.Load(file);
-                var setup = (AudiometerCalibration)saved.Data;
+                var setup = SettingsDialogTests.Load<AudiometerCalibration>(meter.Folder, "Booth.nam");
                 var headphones = setup.Devices[0];
                 // Without a dongle accepted values are falsified by up to 5 dB, except the 80 dB
                 // linearity reference.

@@ -20,7 +20,7 @@ namespace BralaZo.Tests
 {
     public class SettingsDialogTests
     {
-        private static T Load<T>(string folder, string name)
+        internal static T Load<T>(string folder, string name)
         {
             var file = new JsonFile(typeof(T));
             file.Load(Path.Combine(folder, name));
